@@ -1,5 +1,4 @@
 using System;
-using Garsania.Analysis.StaticLibraries;
 
 namespace Garsania.Analysis.Analysis
 {

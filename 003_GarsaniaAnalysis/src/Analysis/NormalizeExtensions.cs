@@ -6,7 +6,7 @@ namespace Garsania.Analysis.Analysis
 {
 	public static class NormalizeExtensions
 	{
-		public static void NormalizeData(this AnalysisResult measurement, ILogger<AnalysisService> logger, PointF[] customIgeCalibrators)
+		public static void NormalizeData(this AnalysisResult measurement, ILogger<AnalysisService> logger, PointF[] customIgeCalibrators = null)
 		{
 			// Measurements whose calibration string starts with "30" are left unconverted.
 			if ((measurement.CalibrationString ?? string.Empty).StartsWith("30"))
