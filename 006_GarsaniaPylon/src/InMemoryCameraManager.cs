@@ -90,6 +90,8 @@ namespace Garsania.Pylon
         public int YResolution => 960;
         public int Dpi => 565;
 
+        public IDisposable Open() => null;
+
         public void Dispose()
         {
             

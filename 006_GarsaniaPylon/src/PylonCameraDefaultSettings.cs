@@ -10,5 +10,7 @@ namespace Garsania.Pylon
         public int WaitBeforeAndAfterIlluminationMs { get; set; } = 0;
         public bool StoreRawImages { get; set; } = false;
         public string StoreRawImagesPath { get; set; } = null;
+        public bool? EnableThroughputLimitMode { get; set; }
+        public long? ThroughputLimit { get; set; }
     }
 }

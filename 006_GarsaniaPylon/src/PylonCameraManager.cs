@@ -47,6 +47,12 @@ namespace Garsania.Pylon
         int XResolution { get; }
         int YResolution { get; }
         int Dpi { get; }
+
+        /// <summary>
+        /// Holds the camera for the using block around one acquisition; null where the manager
+        /// opens and closes the camera in each acquisition itself.
+        /// </summary>
+        IDisposable Open();
     }
 
     /// <summary>
@@ -387,6 +393,8 @@ namespace Garsania.Pylon
                 _logger.LogTrace(ex.ToString());
             }
         }
+
+        public IDisposable Open() => null;
 
         public void Dispose()
         {
