@@ -106,7 +106,7 @@ namespace Garsania.Analysis.Analysis
 
             result.CroppedPixelsHeight = result.OriginalPixelsHeight;
             result.CroppedPixelsWidth = result.OriginalPixelsWidth;
-            result.CroppedPixels = result.OriginalPixels;
+            result.CroppedPixels = (ushort[])result.OriginalPixels?.Clone();
             result.Rotation = 0;
 
             // This repeats the clearing above, and also clears AutomaticQcResult.

@@ -48,8 +48,12 @@ namespace Garsania.Analysis.Barcode
         public IList<AnalysisError> ValidateBarcode(string barcode, Func<bool> warnOnDuplicateCallback, bool warnOnExpiry, bool stopAfterFirstError = false)
         {
             var errors = ValidateBarcodeLength(barcode, true);
+            if (errors.Count > 0)
+            {
+                return errors;
+            }
 
-            // Using index 8-15 looks into the date info. This only works if the barcode is of good length, which is checked during calibration.
+            // Using index 8-15 looks into the date info; the length check above makes sure it is there.
             if (warnOnExpiry && DateTime.TryParseExact(barcode.Substring(8, 8), "ddMMyyyy", null,
                     System.Globalization.DateTimeStyles.None, out var barcodeDate) &&
                 DateTime.UtcNow > barcodeDate.Date)
