@@ -110,9 +110,14 @@ namespace Garsania.Analysis.Analysis
 
 			newRect.Intersect(originalRect);
 			// If the clipped rectangle still spans the full width or height, nothing is cropped
-			// and the cropped fields and spot positions stay as they were.
+			// and the spot positions stay as they were; the cropped pixels become a copy of the
+			// original ones, so that background subtraction leaves the original untouched.
 			if (newRect.Width >= originalRect.Width || newRect.Height >= originalRect.Height)
 			{
+				if (ReferenceEquals(measurement.CroppedPixels, measurement.OriginalPixels))
+				{
+					measurement.CroppedPixels = (ushort[])measurement.OriginalPixels.Clone();
+				}
 				return;
 			}
 
