@@ -81,6 +81,12 @@ namespace Garsania.Ui
             {
                 EnableControls(true);
                 progressBarAnalysis.Value = 0;
+                if (args.Error != null)
+                {
+                    _logger.Error(args.Error, "Export failed: " + args.Error.Message);
+                    return;
+                }
+
                 _logger.Info($"{args.Result} measurement(s) exported to '{Program.AppSettings.ExportDirectoryPath}'.");
                 if (MessageBox.Show($"{args.Result} measurement(s) exported to the directory {Program.AppSettings.ExportDirectoryPath}.{Environment.NewLine}{Environment.NewLine}Do you want to open this directory?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 {
