@@ -333,12 +333,12 @@ namespace Garsania
             for (var i = 0; i < 5; i++)
             {
                 var iClosure = i;
-                // The returned task is not awaited, so Analyze uses whatever Measurement holds
-                // when it is reached.
-                CreateMeasurement(calibrationFromSettings: true,
+                // Waits for the new measurement, so Analyze runs on the one just created.
+                if (!CreateMeasurement(calibrationFromSettings: true,
                                   warnOnDuplicateBarcode: false,
                                   warnOnExpiry: true,
-                                  showImageXplorerTestMessageBox: false);
+                                  showImageXplorerTestMessageBox: false).GetAwaiter().GetResult())
+                    return;
                 analysisService.Analyze(Measurement, Program.AppSettings, progress =>
                                                                            {
                                                                                // Each run covers 20 percent; e.g. the third run (i
