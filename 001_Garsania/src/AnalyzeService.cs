@@ -35,7 +35,7 @@ namespace Garsania
                 var analysisService = new AnalysisService(new Logger<AnalysisService>(),
                     new GarsaniaDefinitionsProvider(appSettings), qcService);
                 var cameraManager = Program.GetCameraManager(false);
-                if (cameraManager.IsCameraAvailable() == CameraAvailableResult.Yes)
+                if (cameraManager.IsCameraAvailable() == CameraAvailableResult.Available)
                 {
                     new GarsaniaImageReader().ReadImage(cameraManager, measurement, appSettings.LogDirectoryPath);
 

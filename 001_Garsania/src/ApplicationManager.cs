@@ -66,11 +66,11 @@ namespace Garsania
                                          ? new BarcodeService(new Logger<BarcodeService>())
                                             .ValidateBarcode(barcode, () => Index.Measurements.Any(x => x.Barcode != null && x.Barcode.StartsWith(barcode)), warnOnExpiry: warnOnExpiry)
                                          : new BarcodeService(new Logger<BarcodeService>())
-                                            .ValidateBarcode(barcode, isDuplicateCheck: null, warnOnExpiry: warnOnExpiry);
+                                            .ValidateBarcode(barcode, warnOnDuplicateCallback: null, warnOnExpiry: warnOnExpiry);
 
                 // Empty and too-short barcodes stop the flow before any test-array or duplicate
                 // prompt is shown.
-                if (analysisErrors.Any(x => x == AnalysisError.BarcodeEmpty))
+                if (analysisErrors.Any(x => x == AnalysisError.NoBarcodeDetected))
                 {
                     MessageBox.Show("Barcode reading failed, detected Barcode is empty.", string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
@@ -122,7 +122,7 @@ namespace Garsania
                 }
 
                 // Handle duplicate barcodes
-                if (analysisErrors.Any(x => x == AnalysisError.BarcodeDuplicate))
+                if (analysisErrors.Any(x => x == AnalysisError.BarcodeIsDuplicate))
                 {
                     if (MessageBox.Show("Barcode already exists! Do you want to proceed with the image acquisition?", string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                         return false;
@@ -166,7 +166,7 @@ namespace Garsania
 
                 // Any error raised while resetting the array definition ends creation without
                 // saving anything.
-                await analysisSvc.ResetArrayDefinition(analysisResult, resetCalibrators: null);
+                await analysisSvc.ResetArrayDefinition(analysisResult, definition);
 
                 if (analysisResult.Errors.Any())
                     return false;
@@ -238,7 +238,7 @@ namespace Garsania
 
             // Control and calibration spots are left out, so their doubtful flags survive
             // approval.
-            var doubtfulSpots = Measurement.AnalysisDataSet.AnalyticData.Where(x => x.Flag == (int) Flagging.Doubtful && !x.FeatureName.IsSpotGroup(SpotTypeGroups.Control, SpotTypeGroups.Calibration)).ToList();
+            var doubtfulSpots = Measurement.AnalysisDataSet.AnalyticData.Where(x => x.Flag == (int) Data.FeatureFlag.Warning && !x.FeatureName.IsSpotGroup(SpotTypeGroups.GuideDots, SpotTypeGroups.IgeSpots)).ToList();
 
             if (doubtfulSpots.Any())
             {
@@ -255,7 +255,7 @@ namespace Garsania
 
                 // Convert orange spots to green
                 foreach (var spot in doubtfulSpots)
-                    spot.Flag = (int) Flagging.Valid;
+                    spot.Flag = (int) Data.FeatureFlag.Good;
             }
 
             Measurement.Approved = true;
@@ -381,7 +381,7 @@ namespace Garsania
                     // The settings calibration is the same for every measurement but is parsed
                     // again on each pass; a parse error stops the loop with the earlier
                     // measurements already rewritten.
-                    igeCalibrators = AnalysisService.ParseIgeCalibrators(Program.AppSettings.Calibration, ref igeErrors, new Logger<AnalysisService>());
+                    igeCalibrators = AnalysisService.ParseIgeCalibrators(Program.AppSettings.Calibration, out igeErrors, new Logger<AnalysisService>());
                     if (igeErrors.Any())
                     {
                         _logger.Warn("Unable to parse calibration from settings: " + string.Join(", ", igeErrors) + ".");

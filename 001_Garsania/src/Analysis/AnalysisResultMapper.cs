@@ -151,7 +151,7 @@ namespace Garsania.Analysis
                 to.QCResult = "NA";
                 to.AutomaticQcResult = "NA";
             }
-            else if (from.AutomaticQcResult.Value == Qc.QcResult.Fail)
+            else if (from.AutomaticQcResult.Value == Qc.QcResult.Failed)
             {
                 to.QCResult = "FAIL";
                 to.AutomaticQcResult = "FAIL";
@@ -187,7 +187,7 @@ namespace Garsania.Analysis
                 DrawScalingFactor = from.DrawScalingFactor,
                 Rotation = (float)from.AnalysisDataSet.Info[0].Rotation,
                 AutomaticQcResult = (from.AutomaticQcResult ?? "").Equals("FAIL", StringComparison.InvariantCultureIgnoreCase)
-                    ? (Qc.QcResult?)Qc.QcResult.Fail
+                    ? (Qc.QcResult?)Qc.QcResult.Failed
                     : (from.AutomaticQcResult ?? "").Equals("OK", StringComparison.InvariantCultureIgnoreCase)
                         ? (Qc.QcResult?)Qc.QcResult.Ok
                         : null,

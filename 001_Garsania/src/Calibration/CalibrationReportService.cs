@@ -64,7 +64,7 @@ namespace Garsania.Calibration
             // The serial stays empty when the camera is unavailable, so the report still renders.
             var cameraManager = Program.GetCameraManager(false);
             var cameraSerialNumber = "";
-            if (cameraManager.IsCameraAvailable() == CameraAvailableResult.Ok)
+            if (cameraManager.IsCameraAvailable() == CameraAvailableResult.Available)
             {
                 cameraSerialNumber = cameraManager.SerialNumber;
             }

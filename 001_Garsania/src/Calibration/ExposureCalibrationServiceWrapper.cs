@@ -103,7 +103,7 @@ namespace Garsania.Calibration
             int stepExposure)
         {
             // Checked before every round; throwing aborts the whole search.
-            if (camera.IsCameraAvailable() != CameraAvailableResult.Ok)
+            if (camera.IsCameraAvailable() != CameraAvailableResult.Available)
             {
                 _logger.Warn("Camera not available.");
 
@@ -133,7 +133,7 @@ namespace Garsania.Calibration
                 });
                 allImages[exposure] = imageResult.AccumulatedPixels;
 
-                var lastImage = ImageConverter.ConvertToBitmap(imageResult.AccumulatedPixels, edges.Width,
+                var lastImage = Analysis.ImageConverter.ConvertToBitmap(imageResult.AccumulatedPixels, edges.Width,
                     edges.Height);
 
                 // Overwritten for each exposure, so only the most recent image is left for

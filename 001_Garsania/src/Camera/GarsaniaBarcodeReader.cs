@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Imaging;
 using System.IO;
 using Garsania.Analysis.Barcode;
+using Garsania.Extensions;
 using Garsania.Pylon;
 using Garsania.Settings;
 
@@ -36,7 +37,7 @@ namespace Garsania.Camera
                     appSettings.BarcodeSettings.Height,
                     exposure,
                     appSettings.LogDirectoryPath);
-                var errors = barcodeService.ValidateBarcodeLength(barcode);
+                var errors = barcodeService.ValidateBarcodeLength(barcode, false);
                 if (errors.Count == 0) return barcode;
             }
 

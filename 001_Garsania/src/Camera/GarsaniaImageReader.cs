@@ -31,7 +31,7 @@ namespace Garsania.Camera
         public void ReadImage(ICameraManager camera, string barcode, int numberOfImages, int x, int y, int width,
             int height, int exposure, MeasurementResult mr, string pathForImage)
         {
-            var calibration = new Calibration(x, y, width, height, exposure);
+            var calibration = new Analysis.Calibration.Calibration(x, y, width, height, exposure);
             if (Program.AppSettings.AutomaticallyAdjustArrayEdges)
             {
                 _logger.Trace("Automatically applying correction to array edges.");

@@ -52,7 +52,7 @@ namespace Garsania.Export
                     AnalyzedUtc = m.TestingDate.Year > 1900 ? m.TestingDate : (DateTime?)null,
                     ApprovedUtc = m.ApprovalDate.Year > 1900 ? m.ApprovalDate : (DateTime?)null,
                     AssayDate = m.AssayDate.Year > 1900 ? m.AssayDate : (DateTime?)null,
-                    Allergens = m.AnalysisDataSet.AnalyticData.Where(x => includeResearchOnlySpots || !x.FeatureName.IsSpotGroup(SpotTypeGroups.Research)).Select(x =>
+                    Allergens = m.AnalysisDataSet.AnalyticData.Where(x => includeResearchOnlySpots || !x.FeatureName.IsSpotGroup(SpotTypeGroups.ResearchSpots)).Select(x =>
                         new ExportableAllergen()
                         {
                             Value = (int)x.Value,
@@ -62,7 +62,7 @@ namespace Garsania.Export
                             Id = x.ID.ToString(),
 
                         }).ToList(),
-                    IgeValues = m.AnalysisDataSet.AnalyticData.Where(x => x.FeatureName.IsSpotGroup(SpotTypeGroups.TIGEHIV))
+                    IgeValues = m.AnalysisDataSet.AnalyticData.Where(x => x.FeatureName.IsSpotGroup(SpotTypeGroups.IgeSpots))
                         .Select(x =>
                         new ExportableAllergen()
                         {
@@ -70,7 +70,7 @@ namespace Garsania.Export
                             FeatureName = x.FeatureName,
                             CalibratedValue = (roundTotalIge && isAlex2 && x.CalibratedValue <= 20) ? 20 : x.CalibratedValue,
                             CommonCode = x.CommonCode,
-                            Sign = (roundTotalIge && isAlex2 && x.CalibratedValue <= 20) ? Signs.LessThan : Signs.Undefined,
+                            Sign = (roundTotalIge && isAlex2 && x.CalibratedValue <= 20) ? Signs.LessThan : Signs.None,
                             Id = x.ID.ToString(),
                         }).ToList(),
                     GuideDotValues = m.AnalysisDataSet.AnalyticData.Where(x => x.FeatureName.IsSpotGroup(SpotTypeGroups.GuideDots))

@@ -46,6 +46,11 @@ namespace Garsania.Extensions
             return 0;
         }
 
+        public static System.Drawing.Bitmap ConvertToBitmap(this byte[] pixels, int width, int height)
+        {
+            return ImageConverter.ConvertToBitmap(pixels, width, height);
+        }
+
         public static void RenderBitmap(this MeasurementResult measurement)
         {
             // Skips rendering while no image has been loaded, leaving any earlier Bitmap in place.

@@ -178,7 +178,7 @@ namespace Garsania.Extensions
             if (e.KeyCode == Keys.N && !up)
             {
                 measurement.drawingMode = measurement.drawingMode == DrawingMode.Normal
-                    ? DrawingMode.Magnified
+                    ? DrawingMode.Annotation
                     : DrawingMode.Normal;
                 return true;
             }
@@ -227,13 +227,13 @@ namespace Garsania.Extensions
 
             if (e.KeyCode == Keys.G)
             {
-                measurement.SetFeatureFlag(FeatureFlag.Good);
+                measurement.SetFeatureFlag(Data.FeatureFlag.Good);
                 return true;
             }
 
             if (e.KeyCode == Keys.B)
             {
-                measurement.SetFeatureFlag(FeatureFlag.Bad);
+                measurement.SetFeatureFlag(Data.FeatureFlag.Bad);
                 return true;
             }
 
@@ -262,7 +262,7 @@ namespace Garsania.Extensions
                 // Quantification, normalization and QC run in this order on one mapped copy, which
                 // is written back once at the end.
                 var analysis = new AnalysisResultMapper().Map(measurement);
-                analysis.QuantifyFeatures();
+                analysis.QuantifyFeatures(false);
                 analysis.NormalizeData(new Logger<AnalysisService>());
                 
                 var qc = qcFactory.GetQcService(analysis.CalibrationString);

@@ -1,7 +1,6 @@
 using NLog;
 using Garsania.Data;
 using Garsania.Reporting.StringTemplate;
-using Garsania.Services;
 using Garsania.Settings;
 using Garsania.Translations;
 using System;

@@ -47,7 +47,7 @@ namespace Garsania.Reporting
 				// they stay in MeasurementsByGroup.
 				if( UseAlex1Summary ) {
 					groups = groups
-						.Where( x => x.Key != SpotSummaryGroup.MammalForbidden && x.Key != SpotSummaryGroup.InsectForbidden )
+						.Where( x => x.Key != SpotSummaryGroup.Uteroglobin && x.Key != SpotSummaryGroup.ArgininKinase )
 						.ToDictionary( x => x.Key, x => x.Value );
 				}
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Serialization;
 using Garsania.Analysis.Reports;
 using Garsania.Data;
-using Garsania.Services;
 using Garsania.Settings;
 using Garsania.Storage;
 using Garsania.Translations;

@@ -1,4 +1,3 @@
-using Garsania.Models.Camera;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Runtime.Serialization;

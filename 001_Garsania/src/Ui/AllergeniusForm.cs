@@ -388,11 +388,11 @@ namespace Garsania.Ui
                 {
                     // The tIgE1 spot feeds total IgE instead of the allergen list, and spots in
                     // the Extra group are left out. If several rows match, the last one read wins.
-                    if (data.FeatureName.IsSpotType(SpotTypes.tIgE1))
+                    if (data.FeatureName.IsSpotType(SpotTypes.TotalIge1))
                     {
                         apiRequest.Patient.TotalIge = data.CalibratedValue;
                     }
-                    else if (!data.FeatureName.IsSpotGroup(SpotTypeGroups.Extra))
+                    else if (!data.FeatureName.IsSpotGroup(SpotTypeGroups.GuideDots, SpotTypeGroups.IgeSpots, SpotTypeGroups.WaterSpots))
                     {
                         allergens.Add(new AllergeniusAllergen
                         {

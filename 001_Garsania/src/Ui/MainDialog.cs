@@ -263,7 +263,7 @@ namespace Garsania.Ui
 
             if (!Program.AppSettings.DisplayResearchSpots) // hide research spots
             {
-                analytes = analytes.Where(x => !x.FeatureName.IsSpotGroup(SpotTypeGroups.Research)).ToList();
+                analytes = analytes.Where(x => !x.FeatureName.IsSpotGroup(SpotTypeGroups.ResearchSpots)).ToList();
             }
 
             // apply translations
@@ -1527,13 +1527,13 @@ namespace Garsania.Ui
                 // non-quantified spots show no decimals ("12"), and on IsAlexVersion2 such values
                 // of 20 or less show as "≤20".
                 var calibratedValue = _info.Feature.CalibratedValue.ToString("N2");
-                if (_info.Feature.FeatureName.IsSpotGroup(SpotTypeGroups.SemiOrNonQuantified))
+                if (_info.Feature.FeatureName.IsSpotGroup(SpotTypeGroups.IgeSpots))
                 {
                     calibratedValue = _info.Feature.CalibratedValue.ToString("N0");
                 }
 
                 if (_appManager.Measurement.IsAlexVersion2 && _info.Feature.FeatureName.IsSpotGroup(
-                    SpotTypeGroups.SemiOrNonQuantified) && _info.Feature.CalibratedValue <= 20)
+                    SpotTypeGroups.IgeSpots) && _info.Feature.CalibratedValue <= 20)
                 {
                     calibratedValue = "≤20";
                 }
