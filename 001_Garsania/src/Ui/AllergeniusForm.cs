@@ -386,8 +386,8 @@ namespace Garsania.Ui
             {
                 if (isPediaTest)
                 {
-                    // The tIgE1 spot feeds total IgE instead of the allergen list, and spots in
-                    // the Extra group are left out. If several rows match, the last one read wins.
+                    // The tIgE1 spot feeds total IgE instead of the allergen list, and guide dots,
+                    // IgE and water spots are left out. If several rows match, the last one read wins.
                     if (data.FeatureName.IsSpotType(SpotTypes.TotalIge1))
                     {
                         apiRequest.Patient.TotalIge = data.CalibratedValue;
