@@ -18,7 +18,7 @@ namespace Garsania.Tests
     {
         private const string SampleBarcode = "02SMP00131122035EST0030;01200;0120;03000;0360;07500;1100;22000;3300;40000;20;6;1000EST";
 
-        private class Definitions : EmbeddedDefinitionsProvider
+        internal class Definitions : EmbeddedDefinitionsProvider
         {
             public override Task<IList<Definition>> LoadAdditionalDefinitions() => Task.FromResult<IList<Definition>>(null);
         }

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using Garsania.Analysis.Analysis;
 using Garsania.Analysis.Barcode;
 using Garsania.Analysis.Calibration.Edges;
 using Garsania.Analysis.Calibration.Exposure;
-using Garsania.Analysis.Definitions;
 using Garsania.Analysis.Qc;
 using Garsania.Pylon;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -15,11 +13,6 @@ namespace Garsania.Tests
 {
     public class ImageXplorerFrameTests
     {
-        private class Definitions : EmbeddedDefinitionsProvider
-        {
-            public override Task<IList<Definition>> LoadAdditionalDefinitions() => Task.FromResult<IList<Definition>>(null);
-        }
-
         [Fact]
         public void TestArrayFrame_EdgesAndExpectedValuesAtItsExposure()
         {
@@ -28,7 +21,7 @@ namespace Garsania.Tests
             var camera = new InMemoryCameraManager { ImageBytes = File.ReadAllBytes(frame) };
             var barcode = new BarcodeService(NullLogger<BarcodeService>.Instance).GetBarcode(camera.AcquireSingle(0, 0, 1280, 960), 1280, 960);
             var exposure = new ExposureCalibrationService(NullLogger<ExposureCalibrationService>.Instance, new AnalysisService(NullLogger<AnalysisService>.Instance,
-                new Definitions(), new QcServiceFactory(NullLogger<IQcService>.Instance, new BackgroundStatisticsService(NullLogger<BackgroundStatisticsService>.Instance))));
+                new CameraTests.Definitions(), new QcServiceFactory(NullLogger<IQcService>.Instance, new BackgroundStatisticsService(NullLogger<BackgroundStatisticsService>.Instance))));
 
             var edges = new EdgesCalibrationService(NullLogger<EdgesCalibrationService>.Instance)
                 .FindGridEdgesForImageXplorer(ImageConverter.ConvertToBitmap(camera.AcquireSingle(0, 0, 1280, 960), 1280, 960));
