@@ -229,8 +229,8 @@ namespace Garsania.Import
         }
 
         /// <summary>
-        /// Splits CSV text into records of fields. A field in double quotes may hold the separator,
-        /// line breaks and doubled quotes.
+        /// Splits CSV text into records of fields. A field that starts with a double quote may hold
+        /// the separator, line breaks and doubled quotes up to its closing quote.
         /// </summary>
         private static List<List<string>> ParseCsv(string text, string separator)
         {
@@ -257,7 +257,7 @@ namespace Garsania.Import
                         field.Append(c);
                     }
                 }
-                else if (c == '"')
+                else if (c == '"' && field.Length == 0)
                 {
                     inQuotes = true;
                 }
