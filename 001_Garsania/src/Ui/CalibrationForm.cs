@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -183,9 +185,25 @@ namespace Garsania.Ui
             var pixels = _appSettings.EdgeCalibrationAutoExposure
                              ? camera.AcquireSingle(0, 0, camera.XResolution, camera.YResolution)
                              : camera.AcquireSingle(0, 0, camera.XResolution, camera.YResolution, _appSettings.EdgeCalibrationExposure);
-            var bitmap = ImageConverter.ConvertToBitmap(pixels, camera.XResolution, camera.YResolution);
-            return new EdgesCalibrationService(new Logger<EdgesCalibrationService>())
+            var bitmap = Pylon.ImageConverter.ConvertToBitmap(pixels, camera.XResolution, camera.YResolution);
+            return new EdgesCalibrationService(new Logger<EdgesCalibrationService>(), StoreImage)
                 .FindGridEdgesForImageXplorer(bitmap);
+        }
+
+        /// <summary>
+        /// Keeps the frame the edges search looked at beside the log, like the exposure search's
+        /// last image; a failure only logs.
+        /// </summary>
+        private void StoreImage(Bitmap bitmap, string fileName)
+        {
+            try
+            {
+                bitmap.Save(Path.Combine(_appSettings.LogDirectoryPath, fileName), ImageFormat.Bmp);
+            }
+            catch (Exception ex)
+            {
+                _logger.Trace($"Unable to store {fileName}: {ex.Message}");
+            }
         }
 
         private void AddProgress(string text)
