@@ -14,6 +14,8 @@ using Xunit;
 
 namespace Garsania.Tests
 {
+    using Calibration = Garsania.Analysis.Calibration.Calibration;
+
     public class CameraTests
     {
         private const string SampleBarcode = "02SMP00131122035EST0030;01200;0120;03000;0360;07500;1100;22000;3300;40000;20;6;1000EST";
