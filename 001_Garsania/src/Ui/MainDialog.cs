@@ -326,11 +326,11 @@ namespace Garsania.Ui
             // current sort column, so a user's sort survives the refresh. The Sort string has the
             // form "<property> ASC|DESC", for example "CalibratedValue DESC".
             var bs = analyticDataDataGridView.DataSource as BindingSource ?? new BindingSource();
+            bs.DataSource = new SortableBindingList<AnalysisDataSet.AnalyticDataRow>(displayedAnalytes);
             if (analyticDataDataGridView.SortedColumn != null)
             {
                 bs.Sort = analyticDataDataGridView.SortedColumn.DataPropertyName + " " + (analyticDataDataGridView.SortOrder == SortOrder.Descending ? "DESC" : "ASC");
             }
-            bs.DataSource = new SortableBindingList<AnalysisDataSet.AnalyticDataRow>(displayedAnalytes);
             analyticDataDataGridView.DataSource = bs;
         }
         /// <summary>
@@ -345,7 +345,7 @@ namespace Garsania.Ui
                 return defaultValue;
             }
 
-            if (!_translations.ContainsKey(defaultValue))
+            if (defaultValue == null || !_translations.ContainsKey(defaultValue))
             {
                 return defaultValue;
             }
@@ -372,6 +372,7 @@ namespace Garsania.Ui
                 var newMeasurements = _appManager.Index.Measurements.Where(x => x.Status < 2).OrderByDescending(x => x.Id).ToList();
                 grdNew.AutoGenerateColumns = false;
                 var bs = grdNew.DataSource as BindingSource ?? new BindingSource();
+                bs.DataSource = new SortableBindingList<MeasurementOverview>(newMeasurements);
                 if (grdNew.SortedColumn != null)
                 {
                     try
@@ -385,7 +386,6 @@ namespace Garsania.Ui
                         // property does not exist. ignore
                     }
                 }
-                bs.DataSource = new SortableBindingList<MeasurementOverview>(newMeasurements);
                 grdNew.DataSource = bs;
 
                 grdNew.SelectionChanged += grdNew_SelectionChanged;
@@ -409,12 +409,12 @@ namespace Garsania.Ui
                 grdHistoric.AutoGenerateColumns = false;
 
                 var bs = grdHistoric.DataSource as BindingSource ?? new BindingSource();
+                bs.DataSource = new SortableBindingList<MeasurementOverview>(historicMeasurements);
                 if (grdHistoric.SortedColumn != null)
                 {
                     bs.Sort = grdHistoric.SortedColumn.DataPropertyName + " " + (grdHistoric.SortOrder == SortOrder.Descending ? "DESC" : "ASC");
                 }
 
-                bs.DataSource = new SortableBindingList<MeasurementOverview>(historicMeasurements);
                 grdHistoric.DataSource = bs;
 
                 // apply user sort order
