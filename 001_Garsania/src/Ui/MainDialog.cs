@@ -1647,6 +1647,17 @@ namespace Garsania.Ui
             // update measurements in background
             new BarcodeInfoImportService(Program.AppSettings).ImportAllAndUpdateMeasurements(_appManager.Index.Measurements, measurement =>
             {
+                // The open measurement takes the imported fields too, so its next save keeps them.
+                var open = _appManager.Measurement;
+                if (open != null && open.UID == measurement.UID)
+                {
+                    open.PatientName = measurement.PatientName;
+                    open.PatientCode = measurement.PatientCode;
+                    open.SampleCode = measurement.SampleCode;
+                    open.DocInfo = measurement.DocInfo;
+                    open.DateOfBirth = measurement.DateOfBirth;
+                    open.SamplingDate = measurement.SamplingDate;
+                }
                 _indexStorage.SynchronizeAndSaveIndex(_appManager.Index, measurement);
                 UpdateOverviewGrids();
                 UpdateReport();
