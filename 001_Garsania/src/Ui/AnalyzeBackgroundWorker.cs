@@ -24,15 +24,19 @@ namespace Garsania.Ui
 
             e.Result = argument.Measurement;
 
+            base.OnDoWork(e);
+        }
+        protected override void OnRunWorkerCompleted(RunWorkerCompletedEventArgs e)
+        {
             // A null measurement or null QC result counts as not OK, so the warning is also shown
-            // then; the comparison ignores case.
-            if (!(argument?.Measurement?.QCResult??"").Equals("OK", StringComparison.InvariantCultureIgnoreCase))
+            // then; the comparison ignores case. It is shown on the UI thread: under Mono a message
+            // box on the worker thread takes the window events from it and the program hangs.
+            if (!((e.Error == null ? e.Result as MeasurementResult : null)?.QCResult ?? "").Equals("OK", StringComparison.InvariantCultureIgnoreCase))
             {
-                // This message box is raised from the worker thread, not the UI thread.
                 MessageBox.Show("Please note: The QC for this measurement was not OK.", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
-            base.OnDoWork(e);
+            base.OnRunWorkerCompleted(e);
         }
 
         public class Argument
