@@ -71,7 +71,7 @@ namespace Garsania.Export
                     }
                     measurement.Bitmap.Palette = p;
 
-                    measurement.Bitmap.Save(Path.Combine(targetDirectory, _filenameGenerator.FillTemplate(_settings.ExportFilenameTemplate, measurement) + ".bmp"));
+                    measurement.Bitmap.Save(Path.Combine(targetDirectory, _filenameGenerator.FillTemplate(_settings.ExportFilenameTemplate, measurement) + ".bmp"), ImageFormat.Bmp);
                     count++;
                 }
             }

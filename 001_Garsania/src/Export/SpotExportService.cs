@@ -59,7 +59,7 @@ namespace Garsania.Export
             {
                 var measurement = _measurementStorageService.LoadById(id);
                 var bmp = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
-                bmp.Save(Path.Combine(targetDirectory, measurement.Barcode.Substring(0, 8) + $"_full_orig.bmp"));
+                bmp.Save(Path.Combine(targetDirectory, measurement.Barcode.Substring(0, 8) + $"_full_orig.bmp"), ImageFormat.Bmp);
 
                 var bmpBrightness = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
                 // Replaces the palette with a linear gray ramp, entry i mapping to (i, i, i); this
@@ -70,7 +70,7 @@ namespace Garsania.Export
                     p.Entries[i] = Color.FromArgb(i, i, i);
                 }
                 bmpBrightness.Palette = p;
-                bmpBrightness.Save(Path.Combine(targetDirectory, measurement.Barcode.Substring(0, 8) + $"_full_gray.bmp"));
+                bmpBrightness.Save(Path.Combine(targetDirectory, measurement.Barcode.Substring(0, 8) + $"_full_gray.bmp"), ImageFormat.Bmp);
 
                 // A failing spot is logged and skipped so the remaining spots still export.
                 foreach (var row in measurement.AnalysisDataSet.AnalyticData)
@@ -93,7 +93,7 @@ namespace Garsania.Export
                                 GraphicsUnit.Pixel);
                         }
                         // Spots sharing a feature name and flag overwrite each other's files.
-                        croppedUnscaled.Save(Path.Combine(targetDirectory, $"{measurement.Barcode.Substring(0, 8)}_{row.FeatureName}_{(FeatureFlag)row.Flag}_orig.bmp"));
+                        croppedUnscaled.Save(Path.Combine(targetDirectory, $"{measurement.Barcode.Substring(0, 8)}_{row.FeatureName}_{(FeatureFlag)row.Flag}_orig.bmp"), ImageFormat.Bmp);
                         count++;
 
                         var croppedBrightness = new Bitmap(width, height);
@@ -103,7 +103,7 @@ namespace Garsania.Export
                                 new Rectangle(left, top, width, height),
                                 GraphicsUnit.Pixel);
                         }
-                        croppedBrightness.Save(Path.Combine(targetDirectory, $"{measurement.Barcode.Substring(0, 8)}_{row.FeatureName}_{(FeatureFlag)row.Flag}_gray.bmp"));
+                        croppedBrightness.Save(Path.Combine(targetDirectory, $"{measurement.Barcode.Substring(0, 8)}_{row.FeatureName}_{(FeatureFlag)row.Flag}_gray.bmp"), ImageFormat.Bmp);
                         count++;
                     }
                     catch (Exception ex)

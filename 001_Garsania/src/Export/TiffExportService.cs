@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace Garsania.Export
@@ -30,6 +31,23 @@ namespace Garsania.Export
             _measurementStorage = measurementStorage;
             _filenameGenerator = filenameGenerator;
         }
+
+        /// <summary>
+        /// On Linux, Magick.Native holds its own GLib/GObject. Loaded after libgdiplus (System.Drawing),
+        /// its GObject start-up binds to the system's copy and aborts the process; loaded first with
+        /// RTLD_DEEPBIND it keeps to its own, and Magick.NET's own load then finds it in place.
+        /// </summary>
+        static TiffExportService()
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                var arch = RuntimeInformation.OSArchitecture.ToString().ToLowerInvariant();
+                dlopen(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"libMagick.Native-Q8-{arch}.dll.so"), 2 | 8); // RTLD_NOW | RTLD_DEEPBIND
+            }
+        }
+
+        [DllImport("libdl.so.2")]
+        private static extern IntPtr dlopen(string fileName, int flags);
 
         /// <summary>
         /// Uses the configured export directory; see the overload for the rules.
