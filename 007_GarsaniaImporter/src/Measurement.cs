@@ -4,7 +4,7 @@ namespace GarsaniaImporter
 {
 	public class Measurement
 	{
-		public string Barcode => MeasurementResult.Barcode.Substring( 0, 8 );
+		public string Barcode => MeasurementResult.Barcode.Length > 8 ? MeasurementResult.Barcode.Substring( 0, 8 ) : MeasurementResult.Barcode;
 
 		public string SampleCode => MeasurementResult.SampleCode;
 

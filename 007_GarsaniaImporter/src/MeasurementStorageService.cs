@@ -19,6 +19,9 @@ namespace GarsaniaImporter
 			List<Measurement> measurements = new List<Measurement>();
 			foreach ( var file in Directory.GetFiles( directoryPath, $"*.madx" ) )
 			{
+				if ( file.EndsWith( "MADIndex.madx" ) )
+					continue;
+
 				var measurementResult = LoadByFilePath( file );
 				if ( measurementResult != null )
 				{
