@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace GarsaniaImporter
@@ -50,7 +51,7 @@ namespace GarsaniaImporter
 				: "Data directory " + Program.AppSettings.DataDirectory + " not found";
 		}
 
-		private async System.Threading.Tasks.Task<bool> CheckApiKeyAndMarkExisting()
+		private async Task<bool> CheckApiKeyAndMarkExisting()
 		{
 			lblKeyStatus.Text = "Checking API key ...";
 			if ( !await _serverClient.ValidateApiKey() )
