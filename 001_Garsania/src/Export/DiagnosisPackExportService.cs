@@ -67,7 +67,8 @@ namespace Garsania.Export
             File.WriteAllText(Path.Combine(tmpDirectoryPath, "info.txt"), $"Diagnosis pack generated on {DateTime.UtcNow} (UTC).");
 
             // With includeBaseDirectory false, the zip root holds Logs, Measurements and info.txt
-            // directly.
+            // directly. The export folder is made when missing, as the other exports do.
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(targetFilePath)));
             ZipFile.CreateFromDirectory(tmpDirectoryPath, targetFilePath, CompressionLevel.Optimal, false);
             Directory.Delete(tmpDirectoryPath, true);
         }

@@ -35,14 +35,15 @@ namespace Garsania.Export
         /// <summary>
         /// On Linux, Magick.Native holds its own GLib/GObject. Loaded after libgdiplus (System.Drawing),
         /// its GObject start-up binds to the system's copy and aborts the process; loaded first with
-        /// RTLD_DEEPBIND it keeps to its own, and Magick.NET's own load then finds it in place.
+        /// RTLD_DEEPBIND (from beside Magick.NET, where Mono looks) it keeps to its own, and Magick.NET's
+        /// own load then finds it in place.
         /// </summary>
         static TiffExportService()
         {
             if (Environment.OSVersion.Platform == PlatformID.Unix)
             {
                 var arch = RuntimeInformation.OSArchitecture.ToString().ToLowerInvariant();
-                dlopen(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"libMagick.Native-Q8-{arch}.dll.so"), 2 | 8); // RTLD_NOW | RTLD_DEEPBIND
+                dlopen(Path.Combine(Path.GetDirectoryName(typeof(MagickImageCollection).Assembly.Location), $"libMagick.Native-Q8-{arch}.dll.so"), 2 | 8); // RTLD_NOW | RTLD_DEEPBIND
             }
         }
 
