@@ -386,9 +386,10 @@ namespace Garsania.Ui
             {
                 if (isPediaTest)
                 {
-                    // The tIgE1 spot feeds total IgE instead of the allergen list, and guide dots,
-                    // IgE and water spots are left out. If several rows match, the last one read wins.
-                    if (data.FeatureName.IsSpotType(SpotTypes.TotalIge1))
+                    // The total IgE spot (tIgE1; tIgE on "02" arrays) feeds total IgE instead of the
+                    // allergen list, and guide dots, IgE and water spots are left out. If several rows
+                    // match, the last one read wins.
+                    if (data.FeatureName.IsSpotType(SpotTypes.TotalIge1, SpotTypes.TotalIge))
                     {
                         apiRequest.Patient.TotalIge = data.CalibratedValue;
                     }
