@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading.Tasks;
 using Garsania.Allergenius;
 using Garsania.Data;
 using Garsania.Reporting;
@@ -40,6 +44,29 @@ namespace Garsania.Tests
             var manager = new ApplicationManager();
             Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
             return _measurement = new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
+        }
+
+        [Fact]
+        public async Task LicenceCheck_AgainstTheStandIn_IsRefusedWith401()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new AllergeniusServer.Server(port);
+            server.Start();
+            try
+            {
+                var client = new AllergeniusClient(new AllergeniusSettings { Url = $"http://127.0.0.1:{port}/", LicenseKey = "ANY-KEY" });
+
+                var ex = await Assert.ThrowsAsync<HttpRequestException>(() => client.FetchLicense());
+
+                Assert.Contains("401", ex.Message);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]
