@@ -23,6 +23,7 @@ namespace Garsania.Tests
     {
         private const string SampleBarcode = "02SMP00131122035EST0030;01200;0120;03000;0360;07500;1100;22000;3300;40000;20;6;1000EST";
         private static MeasurementResult _measurement;
+        private static AppSettings _settings;
 
         /// <summary>
         /// The in-memory camera's "02" frame measured as the Analyze button does, in a folder of its
@@ -39,11 +40,11 @@ namespace Garsania.Tests
                 DataDirectoryPath = dir, UseHardcodedCameraManager = true, LastAutoCalibrationUtc = DateTime.UtcNow,
                 ReportTemplatesDefaultsDirectoryPath = Path.Combine(dir, "Templates"),
             }));
-            Program.AppSettings = new AppSettingsService(Path.Combine(dir, "settings.json")).LoadSettings();
+            Program.AppSettings = _settings = new AppSettingsService(Path.Combine(dir, "settings.json")).LoadSettings();
             Program.GetCameraManager(true);
             var manager = new ApplicationManager();
             Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
-            return _measurement = new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
+            return _measurement = new AnalyzeService().Analyze(manager.Measurement, _settings, _ => { });
         }
 
         [Fact]
@@ -80,10 +81,10 @@ namespace Garsania.Tests
             var formType = typeof(ApplicationManager).Assembly.GetType("Garsania.Ui.AllergeniusForm");
             var form = FormatterServices.GetUninitializedObject(formType);
             GC.SuppressFinalize(form);
-            formType.GetField("_reportStorage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ReportStorageService(Program.AppSettings));
+            formType.GetField("_reportStorage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ReportStorageService(_settings));
 
             var request = (AllergeniusRequest)formType.GetMethod("BuildRequestModel", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { measurement, Program.AppSettings });
+                .Invoke(form, new object[] { measurement, _settings });
 
             var rows = measurement.AnalysisDataSet.AnalyticData.ToDictionary(x => x.FeatureName, x => x.CalibratedValue);
             var names = request.Patient.Allergens.Select(x => x.Name).ToList();
@@ -111,7 +112,7 @@ namespace Garsania.Tests
                 },
             };
 
-            var model = ReportViewModelFactory.Create(Program.AppSettings, measurement, ReportGeneratorService.ReportGeneratorMode.Html, new Dictionary<string, string>(), false);
+            var model = ReportViewModelFactory.Create(_settings, measurement, ReportGeneratorService.ReportGeneratorMode.Html, new Dictionary<string, string>(), false);
 
             Assert.True(IndexStorageService.CreateOverviewFromMeasurement(measurement).HasAllergeniusData);
             Assert.True(model.HasAllergeniusReport);
