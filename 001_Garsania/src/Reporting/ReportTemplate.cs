@@ -25,23 +25,25 @@ namespace Garsania.Reporting
         {
             // Footer lookup goes from most to least specific: template folder, then the custom
             // shared folder, then the default shared folder, each trying the language-specific
-            // file before the generic one. Returns null when none exists.
-            var specificLanguageFilePath = Path.Combine(Directory, $"_footer_{Language}.html");
+            // file before the generic one. Returns null when none exists. The footer has the
+            // extension of the engine that renders the template (see TemplatingEngineFactory).
+            var ext = File.Exists(Path.Combine(Directory, "index.cshtml")) ? ".cshtml" : ".html";
+            var specificLanguageFilePath = Path.Combine(Directory, $"_footer_{Language}{ext}");
             if (File.Exists(specificLanguageFilePath))
                 return specificLanguageFilePath;
-            var language1 = Path.Combine(Directory, "_footer.html");
+            var language1 = Path.Combine(Directory, "_footer" + ext);
             if (File.Exists(language1))
                 return language1;
-            var myreportsSpecificLanguage = Path.Combine(appSettings.ReportTemplatesCustomDirectoryPath, "_shared", $"_footer_{Language}.html");
+            var myreportsSpecificLanguage = Path.Combine(appSettings.ReportTemplatesCustomDirectoryPath, "_shared", $"_footer_{Language}{ext}");
             if (File.Exists(myreportsSpecificLanguage))
                 return myreportsSpecificLanguage;
-            var myreportsLanguageFile = Path.Combine(appSettings.ReportTemplatesCustomDirectoryPath, "_shared", "_footer.html");
+            var myreportsLanguageFile = Path.Combine(appSettings.ReportTemplatesCustomDirectoryPath, "_shared", "_footer" + ext);
             if (File.Exists(myreportsLanguageFile))
                 return myreportsLanguageFile;
-            var defaultsSpecificLanguage = Path.Combine(appSettings.ReportTemplatesDefaultsDirectoryPath, "_shared", $"_footer_{Language}.html");
+            var defaultsSpecificLanguage = Path.Combine(appSettings.ReportTemplatesDefaultsDirectoryPath, "_shared", $"_footer_{Language}{ext}");
             if (File.Exists(defaultsSpecificLanguage))
                 return defaultsSpecificLanguage;
-            var defaultsLanguageFile = Path.Combine(appSettings.ReportTemplatesDefaultsDirectoryPath, "_shared", "_footer.html");
+            var defaultsLanguageFile = Path.Combine(appSettings.ReportTemplatesDefaultsDirectoryPath, "_shared", "_footer" + ext);
             if (File.Exists(defaultsLanguageFile))
                 return defaultsLanguageFile;
             return null;

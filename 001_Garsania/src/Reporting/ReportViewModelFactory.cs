@@ -244,8 +244,9 @@ namespace Garsania.Reporting
 
         private static string Translate(IDictionary<string, string> translations, string key)
         {
-            // Missing keys fall back to the key itself, so untranslated names still print.
-            if (!translations.ContainsKey(key))
+            // Missing keys fall back to the key itself, so untranslated names still print; a
+            // definition without the name (null) stays null.
+            if (key == null || !translations.ContainsKey(key))
                 return key;
             return translations[key];
         }
