@@ -345,7 +345,7 @@ namespace Garsania.Ui
                 return defaultValue;
             }
 
-            if (!_translations.ContainsKey(defaultValue))
+            if (defaultValue == null || !_translations.ContainsKey(defaultValue))
             {
                 return defaultValue;
             }
