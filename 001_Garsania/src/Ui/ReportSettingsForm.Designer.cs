@@ -106,7 +106,7 @@ namespace Garsania.Ui
             this.TableLayout.Controls.Add(this.lblDetailsSortOrder, 0, 13);
             this.TableLayout.Controls.Add(this.chkIncludeTotalIge, 1, 9);
             this.TableLayout.Controls.Add(this.lblIncludeTotalIge, 0, 9);
-            this.TableLayout.Controls.Add(this.lblDefaultTemplate, 0, 2);
+            this.TableLayout.Controls.Add(this.lblDefaultTemplate, 1, 2);
             this.TableLayout.Controls.Add(this.lblDefaultTemplateLabel, 0, 2);
             this.TableLayout.Controls.Add(this.chkIncludePrintDate, 1, 8);
             this.TableLayout.Controls.Add(this.chkIncludeApprovalDate, 1, 7);
