@@ -25,7 +25,7 @@ namespace Garsania.Ui
     internal class CalibrationForm : Form
     {
         private readonly AppSettings _appSettings;
-        private readonly ILogger _logger = LogManager.GetLogger("CalibrationForm");
+        private static readonly ILogger _logger = LogManager.GetLogger("CalibrationForm");
 
         private IContainer components;
         private TableLayoutPanel TableLayout;
@@ -121,7 +121,7 @@ namespace Garsania.Ui
             EdgesResult edges;
             try
             {
-                edges = await Task.Run(() => FindEdges(camera));
+                edges = await Task.Run(() => FindEdges(camera, _appSettings));
             }
             catch (EdgesCalibrationService.EdgesShapesException ex)
             {
@@ -143,15 +143,7 @@ namespace Garsania.Ui
 
             if (isSuccessful)
             {
-                var imageSettings = _appSettings.ImageSettings;
-                imageSettings.X = edges.X;
-                imageSettings.Y = edges.Y;
-                imageSettings.Width = edges.Width;
-                imageSettings.Height = edges.Height;
-                imageSettings.Exposure = exposure.Values.Exposure;
-                _appSettings.ImageSettings = imageSettings;
-                _appSettings.LastAutoCalibrationUtc = DateTime.UtcNow;
-                _logger.Info($"ImageXplorer Test passed; new image settings {imageSettings}.");
+                StoreImageSettings(_appSettings, edges, exposure);
             }
             else
             {
@@ -177,16 +169,33 @@ namespace Garsania.Ui
         }
 
         /// <summary>
+        /// Stores the test array's region and the exposure of a passed test as the new image
+        /// settings, and the time of the test.
+        /// </summary>
+        internal static void StoreImageSettings(AppSettings appSettings, EdgesResult edges, ExposureResult exposure)
+        {
+            var imageSettings = appSettings.ImageSettings;
+            imageSettings.X = edges.X;
+            imageSettings.Y = edges.Y;
+            imageSettings.Width = edges.Width;
+            imageSettings.Height = edges.Height;
+            imageSettings.Exposure = exposure.Values.Exposure;
+            appSettings.ImageSettings = imageSettings;
+            appSettings.LastAutoCalibrationUtc = DateTime.UtcNow;
+            _logger.Info($"ImageXplorer Test passed; new image settings {imageSettings}.");
+        }
+
+        /// <summary>
         /// Takes one full-sensor frame, with the camera's automatic exposure or the configured edge
         /// calibration exposure, and finds the test array in it.
         /// </summary>
-        private EdgesResult FindEdges(ICameraManager camera)
+        internal static EdgesResult FindEdges(ICameraManager camera, AppSettings appSettings)
         {
-            var pixels = _appSettings.EdgeCalibrationAutoExposure
+            var pixels = appSettings.EdgeCalibrationAutoExposure
                              ? camera.AcquireSingle(0, 0, camera.XResolution, camera.YResolution)
-                             : camera.AcquireSingle(0, 0, camera.XResolution, camera.YResolution, _appSettings.EdgeCalibrationExposure);
+                             : camera.AcquireSingle(0, 0, camera.XResolution, camera.YResolution, appSettings.EdgeCalibrationExposure);
             var bitmap = Pylon.ImageConverter.ConvertToBitmap(pixels, camera.XResolution, camera.YResolution);
-            return new EdgesCalibrationService(new Logger<EdgesCalibrationService>(), StoreImage)
+            return new EdgesCalibrationService(new Logger<EdgesCalibrationService>(), (image, fileName) => StoreImage(image, Path.Combine(appSettings.LogDirectoryPath, fileName)))
                 .FindGridEdgesForImageXplorer(bitmap);
         }
 
@@ -194,15 +203,15 @@ namespace Garsania.Ui
         /// Keeps the frame the edges search looked at beside the log, like the exposure search's
         /// last image; a failure only logs.
         /// </summary>
-        private void StoreImage(Bitmap bitmap, string fileName)
+        private static void StoreImage(Bitmap bitmap, string path)
         {
             try
             {
-                bitmap.Save(Path.Combine(_appSettings.LogDirectoryPath, fileName), ImageFormat.Bmp);
+                bitmap.Save(path, ImageFormat.Bmp);
             }
             catch (Exception ex)
             {
-                _logger.Trace($"Unable to store {fileName}: {ex.Message}");
+                _logger.Trace($"Unable to store {path}: {ex.Message}");
             }
         }
 
