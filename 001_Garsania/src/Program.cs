@@ -39,7 +39,7 @@ namespace Garsania
             PerformanceTracer.Trace("Checking for running processes ...");
             // The running copy is counted too, so a count of two or more means another instance
             // exists.
-            var isMultipleInstancesForbidden = System.Diagnostics.Process.GetProcesses().Count(p => p.ProcessName.ToLowerInvariant() == "garsania") >= 2;
+            var isMultipleInstancesForbidden = System.Diagnostics.Process.GetProcessesByName("garsania").Length >= 2;
             if (isMultipleInstancesForbidden)
             {
                 // Prevent multiple instances when not allowed explicitly
