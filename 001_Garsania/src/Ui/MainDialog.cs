@@ -345,7 +345,8 @@ namespace Garsania.Ui
                 return defaultValue;
             }
 
-            if (!_translations.ContainsKey(defaultValue))
+            // An empty column (DBNull) gives null, which is no key.
+            if (defaultValue == null || !_translations.ContainsKey(defaultValue))
             {
                 return defaultValue;
             }

@@ -293,7 +293,7 @@ namespace Garsania.Ui
 			this.TableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
 			this.TableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
 			this.TableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-			this.TableLayout.Controls.Add(this.txtAssayDate, 0, 6);
+			this.TableLayout.Controls.Add(this.txtAssayDate, 1, 6);
 			this.TableLayout.Controls.Add(this.lblAssayDate, 0, 6);
 			this.TableLayout.Controls.Add(this.txtAdditionalInformation, 1, 8);
 			this.TableLayout.Controls.Add(this.txtReferringPhysician, 1, 7);
