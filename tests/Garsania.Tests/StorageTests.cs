@@ -1,0 +1,70 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Garsania.Data;
+using Garsania.Storage;
+using Garsania.Ui;
+using Xunit;
+
+namespace Garsania.Tests
+{
+    [Collection("Program")]
+    public class StorageTests
+    {
+        /// <summary>
+        /// A measurement of the in-memory camera's sample array, created and saved as the Analyze
+        /// button does it.
+        /// </summary>
+        private static async Task<(ApplicationManager App, string Db)> CreateMeasurement()
+        {
+            var db = StartTests.LoadSettingsAsProgramDoes();
+            var app = new ApplicationManager();
+            Assert.True(await app.CreateMeasurement(calibrationFromSettings: false));
+            return (app, db);
+        }
+
+        [Fact]
+        public async Task SavedMeasurementLoadsWithItsRowsAndValues()
+        {
+            var measurement = (await CreateMeasurement()).App.Measurement;
+            var row = measurement.AnalysisDataSet.AnalyticData.Last();
+            row.Value = 12345.5;
+            row.CalibratedValue = 3.25;
+            new MeasurementStorageService(Program.AppSettings).Save(measurement);
+
+            var loaded = new MeasurementStorageService(Program.AppSettings).LoadById(measurement.UID);
+
+            Assert.Equal(measurement.Barcode, loaded.Barcode);
+            Assert.Equal(
+                measurement.AnalysisDataSet.AnalyticData.Select(x => (x.FeatureName, x.X, x.Y, x.Value, x.CalibratedValue, x.CorrectInSampleYn)),
+                loaded.AnalysisDataSet.AnalyticData.Select(x => (x.FeatureName, x.X, x.Y, x.Value, x.CalibratedValue, x.CorrectInSampleYn)));
+            Assert.Equal(3.25, loaded.AnalysisDataSet.AnalyticData.Last().CalibratedValue);
+        }
+
+        [Fact]
+        public async Task MissingIndexIsRebuiltFromTheMadxFiles()
+        {
+            var (app, db) = await CreateMeasurement();
+            File.Delete(Path.Combine(db, "index.json"));
+
+            var index = new ApplicationManager().Index;
+
+            var overview = Assert.Single(index.Measurements);
+            Assert.Equal(app.Measurement.UID, overview.Id);
+            Assert.Equal(app.Measurement.Barcode, overview.Barcode);
+        }
+
+        [Fact]
+        public void SortableBindingListSortsTypedRowsByAColumn()
+        {
+            var table = new AnalysisDataSet().AnalyticData;
+            var rows = new[] { 0.5, 2.0, 1.0 }.Select(v => { var r = table.NewAnalyticDataRow(); r.CalibratedValue = v; return r; }).ToList();
+            IBindingList list = new SortableBindingList<AnalysisDataSet.AnalyticDataRow>(rows);
+
+            list.ApplySort(TypeDescriptor.GetProperties(typeof(AnalysisDataSet.AnalyticDataRow))["CalibratedValue"], ListSortDirection.Descending);
+
+            Assert.Equal(new[] { 2.0, 1.0, 0.5 }, list.Cast<AnalysisDataSet.AnalyticDataRow>().Select(x => x.CalibratedValue));
+        }
+    }
+}
