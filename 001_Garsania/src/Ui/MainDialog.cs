@@ -1148,7 +1148,9 @@ namespace Garsania.Ui
             _logger.Trace(Program.PerformanceTracer);
             // The log polling thread from UpdateLog is a foreground thread in an endless loop, so
             // a normal close would not end the process. Environment.Exit ends it no matter what
-            // threads are still running.
+            // threads are still running. The form is disposed first: under Mono, Exit finalizes the
+            // undisposed status-strip progress bar, which fails and ends the process with 255.
+            Dispose();
             Environment.Exit(0); // hard exit because of remaining threads
         }
         /// <summary>
