@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
+using CsvHelper;
+using CsvHelper.Configuration;
 using NLog;
 using Garsania.Data;
 using Garsania.Settings;
@@ -178,122 +179,59 @@ namespace Garsania.Import
         /// </summary>
         private List<BarcodeInfo> ReadFile(string path)
         {
-            List<List<string>> records;
             try
             {
-                records = ParseCsv(File.ReadAllText(path), CultureInfo.CurrentCulture.TextInfo.ListSeparator);
+                var configuration = new Configuration
+                {
+                    Delimiter = CultureInfo.CurrentCulture.TextInfo.ListSeparator,
+                    PrepareHeaderForMatch = (header, index) => header.Trim().ToLowerInvariant(),
+                    MissingFieldFound = null,
+                };
+                using (var reader = new StreamReader(path))
+                using (var csv = new CsvReader(reader, configuration))
+                {
+                    var result = new List<BarcodeInfo>();
+                    if (!csv.Read() || !csv.ReadHeader())
+                    {
+                        return result;
+                    }
+
+                    string Field(string name)
+                    {
+                        return csv.TryGetField<string>(name, out var value) && !string.IsNullOrWhiteSpace(value) ? value.Trim() : null;
+                    }
+
+                    DateTime? DateField(string name)
+                    {
+                        return DateTime.TryParse(Field(name), CultureInfo.CurrentCulture, DateTimeStyles.None, out var date) ? date : (DateTime?)null;
+                    }
+
+                    while (csv.Read())
+                    {
+                        var barcodeInfo = new BarcodeInfo
+                        {
+                            Barcode = Field(nameof(BarcodeInfo.Barcode)),
+                            SampleId = Field(nameof(BarcodeInfo.SampleId)),
+                            PatientName = Field(nameof(BarcodeInfo.PatientName)),
+                            PatientId = Field(nameof(BarcodeInfo.PatientId)),
+                            DateOfBirth = DateField(nameof(BarcodeInfo.DateOfBirth)),
+                            SamplingDate = DateField(nameof(BarcodeInfo.SamplingDate)),
+                            ReferringPhysician = Field(nameof(BarcodeInfo.ReferringPhysician)),
+                        };
+                        if (barcodeInfo.Barcode != null)
+                        {
+                            result.Add(barcodeInfo);
+                        }
+                    }
+
+                    return result;
+                }
             }
             catch (Exception ex)
             {
                 _logger.Warn($"Unable to read import file '{path}': {ex.Message}");
                 return null;
             }
-
-            var result = new List<BarcodeInfo>();
-            if (!records.Any())
-            {
-                return result;
-            }
-
-            var header = records[0].Select(x => x.Trim()).ToList();
-            string Field(List<string> record, string name)
-            {
-                var index = header.FindIndex(x => x.Equals(name, StringComparison.OrdinalIgnoreCase));
-                return index >= 0 && index < record.Count && !string.IsNullOrWhiteSpace(record[index]) ? record[index].Trim() : null;
-            }
-
-            DateTime? DateField(List<string> record, string name)
-            {
-                return DateTime.TryParse(Field(record, name), CultureInfo.CurrentCulture, DateTimeStyles.None, out var date) ? date : (DateTime?)null;
-            }
-
-            foreach (var record in records.Skip(1))
-            {
-                var barcodeInfo = new BarcodeInfo
-                {
-                    Barcode = Field(record, nameof(BarcodeInfo.Barcode)),
-                    SampleId = Field(record, nameof(BarcodeInfo.SampleId)),
-                    PatientName = Field(record, nameof(BarcodeInfo.PatientName)),
-                    PatientId = Field(record, nameof(BarcodeInfo.PatientId)),
-                    DateOfBirth = DateField(record, nameof(BarcodeInfo.DateOfBirth)),
-                    SamplingDate = DateField(record, nameof(BarcodeInfo.SamplingDate)),
-                    ReferringPhysician = Field(record, nameof(BarcodeInfo.ReferringPhysician)),
-                };
-                if (barcodeInfo.Barcode != null)
-                {
-                    result.Add(barcodeInfo);
-                }
-            }
-
-            return result;
-        }
-
-        /// <summary>
-        /// Splits CSV text into records of fields. A field that starts with a double quote may hold
-        /// the separator, line breaks and doubled quotes up to its closing quote.
-        /// </summary>
-        private static List<List<string>> ParseCsv(string text, string separator)
-        {
-            var records = new List<List<string>>();
-            var record = new List<string>();
-            var field = new StringBuilder();
-            var inQuotes = false;
-            for (var i = 0; i < text.Length; i++)
-            {
-                var c = text[i];
-                if (inQuotes)
-                {
-                    if (c == '"' && i + 1 < text.Length && text[i + 1] == '"')
-                    {
-                        field.Append('"');
-                        i++;
-                    }
-                    else if (c == '"')
-                    {
-                        inQuotes = false;
-                    }
-                    else
-                    {
-                        field.Append(c);
-                    }
-                }
-                else if (c == '"' && field.Length == 0)
-                {
-                    inQuotes = true;
-                }
-                else if (string.CompareOrdinal(text, i, separator, 0, separator.Length) == 0)
-                {
-                    record.Add(field.ToString());
-                    field.Clear();
-                    i += separator.Length - 1;
-                }
-                else if (c == '\r' || c == '\n')
-                {
-                    if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n')
-                    {
-                        i++;
-                    }
-                    record.Add(field.ToString());
-                    field.Clear();
-                    if (record.Any(x => x.Length > 0))
-                    {
-                        records.Add(record);
-                    }
-                    record = new List<string>();
-                }
-                else
-                {
-                    field.Append(c);
-                }
-            }
-
-            record.Add(field.ToString());
-            if (record.Any(x => x.Length > 0))
-            {
-                records.Add(record);
-            }
-
-            return records;
         }
     }
 }
