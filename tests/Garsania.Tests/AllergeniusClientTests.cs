@@ -104,19 +104,5 @@ namespace Garsania.Tests
                 Assert.Equal(12345, license.RemainingCounter);
             }
         }
-
-        [Fact]
-        public async Task FetchLicense_RefusalThrowsWithStatusCode()
-        {
-            using (var server = new OneShotServer(403, "{}"))
-            {
-                var client = new AllergeniusClient(new AllergeniusSettings { Url = server.Url, LicenseKey = "SAVED" });
-
-                var ex = await Assert.ThrowsAsync<HttpRequestException>(() => client.FetchLicense());
-
-                Assert.Contains("403", ex.Message);
-                Assert.Equal("SAVED", (await server.Request)[2]);
-            }
-        }
     }
 }

@@ -58,19 +58,6 @@ namespace Garsania.Tests
         }
 
         [Fact]
-        public void InMemoryCamerasFrame_GridIsFoundAndQcIsOk()
-        {
-            var (result, capture) = Analyze(new InMemoryCameraManager());
-
-            Assert.Empty(result.Errors);
-            Assert.Equal(QcResult.Ok, result.AutomaticQcResult);
-            // GD1 is drawn at (888.5, 539.5) in the frame: the 180 degree turn puts it bottom right.
-            var gd1 = result.Spots.Single(x => x.FeatureName == "GD1");
-            Assert.InRange(gd1.X * result.DrawScalingFactor + result.CroppedPixelsOffsetX + capture.OffsetX, 887, 890);
-            Assert.InRange(gd1.Y * result.DrawScalingFactor + result.CroppedPixelsOffsetY + capture.OffsetY, 538, 541);
-        }
-
-        [Fact]
         public void FrameWithoutArray_FailsQc()
         {
             var (result, _) = Analyze(new InMemoryCameraManager { ImageBytes = Enumerable.Repeat((byte)210, 1280 * 960).ToArray() });

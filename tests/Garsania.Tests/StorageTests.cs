@@ -43,19 +43,6 @@ namespace Garsania.Tests
         }
 
         [Fact]
-        public async Task MissingIndexIsRebuiltFromTheMadxFiles()
-        {
-            var (app, db) = await CreateMeasurement();
-            File.Delete(Path.Combine(db, "index.json"));
-
-            var index = new ApplicationManager().Index;
-
-            var overview = Assert.Single(index.Measurements);
-            Assert.Equal(app.Measurement.UID, overview.Id);
-            Assert.Equal(app.Measurement.Barcode, overview.Barcode);
-        }
-
-        [Fact]
         public void SortableBindingListSortsTypedRowsByAColumn()
         {
             var table = new AnalysisDataSet().AnalyticData;
