@@ -123,12 +123,7 @@ namespace Garsania.Ui
             {
                 edges = await Task.Run(() => FindEdges(camera, _appSettings));
             }
-            catch (EdgesCalibrationService.EdgesShapesException ex)
-            {
-                ShowResult("The test array was not found: " + ex.Message, false);
-                return;
-            }
-            catch (EdgesCalibrationService.EdgesPlausibilityException ex)
+            catch (Exception ex) when (ex is EdgesCalibrationService.EdgesShapesException || ex is EdgesCalibrationService.EdgesPlausibilityException)
             {
                 ShowResult("The test array was not found: " + ex.Message, false);
                 return;
