@@ -92,7 +92,7 @@ namespace Garsania.Ui
                 {
                     try
                     {
-                        Process.Start(Program.AppSettings.ExportDirectoryPath);
+                        OpenWithSystem(Program.AppSettings.ExportDirectoryPath);
                     }
                     catch (Exception ex)
                     {
@@ -372,6 +372,9 @@ namespace Garsania.Ui
                 var newMeasurements = _appManager.Index.Measurements.Where(x => x.Status < 2).OrderByDescending(x => x.Id).ToList();
                 grdNew.AutoGenerateColumns = false;
                 var bs = grdNew.DataSource as BindingSource ?? new BindingSource();
+                // Under Mono, swapping the list while the current row lies past the new list's end
+                // throws, so the position goes back to the first row first.
+                bs.Position = 0;
                 bs.DataSource = new SortableBindingList<MeasurementOverview>(newMeasurements);
                 if (grdNew.SortedColumn != null)
                 {
@@ -409,6 +412,7 @@ namespace Garsania.Ui
                 grdHistoric.AutoGenerateColumns = false;
 
                 var bs = grdHistoric.DataSource as BindingSource ?? new BindingSource();
+                bs.Position = 0;
                 bs.DataSource = new SortableBindingList<MeasurementOverview>(historicMeasurements);
                 if (grdHistoric.SortedColumn != null)
                 {
@@ -1591,13 +1595,26 @@ namespace Garsania.Ui
         {
             try
             {
-                // Process.Start opens the rendered file with the program associated with its type.
-                Process.Start(new ReportGeneratorService(Program.AppSettings).RenderToPdfFile(_appManager.Measurement, null));
+                OpenWithSystem(new ReportGeneratorService(Program.AppSettings).RenderToPdfFile(_appManager.Measurement, null));
             }
             catch (Exception ex)
             {
                 _logger.Error("Unable to open PDF file: " + ex.Message);
             }
+        }
+        /// <summary>
+        /// Opens a file or folder with the program the system associates with it: Process.Start on
+        /// Windows, xdg-open elsewhere (Mono's Process.Start would try to run the file itself).
+        /// </summary>
+        /// <param name="path">File or folder to open</param>
+        private static void OpenWithSystem(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                Process.Start(path);
+                return;
+            }
+            Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
         }
         /// <summary>
         /// Open Allergenius dialog.
