@@ -31,11 +31,11 @@ namespace Garsania.Tests
         public void Export_IsReadBackByAggregator()
         {
             var analyzed = new DateTime(2024, 3, 5, 14, 30, 0);
-            var dir = ExportToFolder(Measurement("0212345601012099", "Anna", analyzed), Measurement("0298765401012099", "Ben", analyzed));
+            var dir = ExportToFolder(Measurement("0212345601012099", "Anna", analyzed), Measurement("0298765401012099", "Jörg Müller", analyzed));
 
             var document = new AstmAggregator(dir).Aggregate();
 
-            Assert.Equal(new[] { "Anna", "Ben" }, document.Header.Patients.Select(p => p.PatientName));
+            Assert.Equal(new[] { "Anna", "Jörg Müller" }, document.Header.Patients.Select(p => p.PatientName));
             var patient = document.Header.Patients[0];
             Assert.Equal("PAnna", patient.PatientCode);
             Assert.Equal(new DateTime(1980, 5, 17), patient.DateOfBirth);

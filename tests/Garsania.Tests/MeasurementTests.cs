@@ -144,6 +144,10 @@ namespace Garsania.Tests
             Assert.Equal("Jane Doe", saved.PatientName);
             Assert.Equal("KEEP", saved.SampleCode);
             Assert.Equal(manager.Measurement.UID, updated.UID);
+
+            // An empty import folder (Import Settings with the box cleared) imports nothing.
+            Program.AppSettings.ImportDirectoryPath = "";
+            new BarcodeInfoImportService(Program.AppSettings).ImportAllAndUpdateMeasurements(manager.Index.Measurements, x => Assert.True(false));
         }
 
         [Fact]

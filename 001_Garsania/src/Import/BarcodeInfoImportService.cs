@@ -164,13 +164,12 @@ namespace Garsania.Import
 
         private IEnumerable<FileInfo> GetImportFiles()
         {
-            var directory = new DirectoryInfo(_appSettings.ImportDirectoryPath);
-            if (!directory.Exists)
+            if (!Directory.Exists(_appSettings.ImportDirectoryPath))
             {
                 return Enumerable.Empty<FileInfo>();
             }
 
-            return directory.GetFiles("*.csv").OrderBy(x => x.LastWriteTimeUtc).ToList();
+            return new DirectoryInfo(_appSettings.ImportDirectoryPath).GetFiles("*.csv").OrderBy(x => x.LastWriteTimeUtc).ToList();
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace Garsania.Export.Astm
 
             var stream = new MemoryStream();
             // Left undisposed so the returned stream stays open.
-            var sw = new StreamWriter(stream);
+            var sw = new StreamWriter(stream, Garsania.Astm.Astm.Encoding);
             sw.Write(document.ToString());
             sw.Flush();
 
