@@ -17,7 +17,6 @@ namespace GarsaniaImporter
 		private TextBox txtApiKey;
 		private TextBox txtDataDirectory;
 		private Button btnCheckKey;
-		private Button btnBrowse;
 		private Button btnReload;
 		private Button btnUpload;
 		private Label lblKeyStatus;
@@ -82,18 +81,6 @@ namespace GarsaniaImporter
 			await CheckApiKeyAndMarkExisting();
 		}
 
-		private void btnBrowse_Click( object sender, EventArgs e )
-		{
-			using ( var dialog = new FolderBrowserDialog { SelectedPath = txtDataDirectory.Text } )
-			{
-				if ( dialog.ShowDialog( this ) == DialogResult.OK )
-				{
-					txtDataDirectory.Text = dialog.SelectedPath;
-					btnReload_Click( sender, e );
-				}
-			}
-		}
-
 		private async void btnReload_Click( object sender, EventArgs e )
 		{
 			Program.AppSettings.DataDirectory = txtDataDirectory.Text.Trim();
@@ -113,7 +100,7 @@ namespace GarsaniaImporter
 				return;
 			}
 
-			btnUpload.Enabled = btnCheckKey.Enabled = btnReload.Enabled = btnBrowse.Enabled = false;
+			btnUpload.Enabled = btnCheckKey.Enabled = btnReload.Enabled = false;
 			try
 			{
 				if ( !await CheckApiKeyAndMarkExisting() )
@@ -141,7 +128,7 @@ namespace GarsaniaImporter
 			}
 			finally
 			{
-				btnUpload.Enabled = btnCheckKey.Enabled = btnReload.Enabled = btnBrowse.Enabled = true;
+				btnUpload.Enabled = btnCheckKey.Enabled = btnReload.Enabled = true;
 			}
 		}
 
@@ -160,14 +147,13 @@ namespace GarsaniaImporter
 			btnCheckKey = new Button { Text = "Check key", Location = new Point( 480, 8 ), Width = 100 };
 			lblKeyStatus = new Label { Location = new Point( 590, 12 ), AutoSize = true };
 			txtDataDirectory = new TextBox { Location = new Point( 110, 40 ), Width = 360 };
-			btnBrowse = new Button { Text = "...", Location = new Point( 480, 38 ), Width = 30 };
-			btnReload = new Button { Text = "Reload", Location = new Point( 515, 38 ), Width = 65 };
+			btnReload = new Button { Text = "Reload", Location = new Point( 480, 38 ), Width = 100 };
 			pnlTop.Controls.AddRange( new Control[]
 			{
 				new Label { Text = "API key:", Location = new Point( 10, 13 ), AutoSize = true },
 				txtApiKey, btnCheckKey, lblKeyStatus,
 				new Label { Text = "Data directory:", Location = new Point( 10, 43 ), AutoSize = true },
-				txtDataDirectory, btnBrowse, btnReload
+				txtDataDirectory, btnReload
 			} );
 
 			progressBar = new ProgressBar { Location = new Point( 10, 12 ), Width = 200, Height = 20 };
@@ -196,7 +182,6 @@ namespace GarsaniaImporter
 			} );
 
 			btnCheckKey.Click += btnCheckKey_Click;
-			btnBrowse.Click += btnBrowse_Click;
 			btnReload.Click += btnReload_Click;
 			btnUpload.Click += btnUpload_Click;
 			grdMeasurements.CurrentCellDirtyStateChanged += grdMeasurements_CurrentCellDirtyStateChanged;

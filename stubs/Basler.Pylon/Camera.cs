@@ -8,7 +8,6 @@ namespace Basler.Pylon
 {
     public enum TimeoutHandling
     {
-        Return,
         ThrowException,
     }
 
@@ -82,11 +81,6 @@ namespace Basler.Pylon
 
         internal IGrabResult Grab()
         {
-            if (_frame == null)
-            {
-                return new GrabResult(null, "The camera is not open.");
-            }
-
             var width = (int)Parameters[PLCamera.Width].GetValue();
             var height = (int)Parameters[PLCamera.Height].GetValue();
             var offsetX = (int)Parameters[PLCamera.OffsetX].GetValue();
@@ -102,20 +96,19 @@ namespace Basler.Pylon
                 }
             }
 
-            return new GrabResult(pixels, null);
+            return new GrabResult(pixels);
         }
 
         private class GrabResult : IGrabResult
         {
-            public GrabResult(byte[] pixels, string error)
+            public GrabResult(byte[] pixels)
             {
                 PixelData = pixels;
-                ErrorDescription = error;
             }
 
-            public bool GrabSucceeded => PixelData != null;
+            public bool GrabSucceeded => true;
             public object PixelData { get; }
-            public string ErrorDescription { get; }
+            public string ErrorDescription => null;
 
             public void Dispose()
             {
@@ -150,12 +143,12 @@ namespace Basler.Pylon
 
         public IGrabResult RetrieveResult(int timeoutMs, TimeoutHandling timeoutHandling)
         {
-            if (!_grabbing && timeoutHandling == TimeoutHandling.ThrowException)
+            if (!_grabbing)
             {
                 throw new TimeoutException("No grab was started.");
             }
 
-            return _grabbing ? _camera.Grab() : null;
+            return _camera.Grab();
         }
     }
 }

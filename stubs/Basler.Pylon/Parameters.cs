@@ -1,6 +1,5 @@
 // Stand-in for the Basler pylon camera SDK (not served by any registry; see README, "Stand-ins").
 // Parameter names and a parameter store; only the parameters the camera manager sets or reads.
-using System;
 using System.Collections.Generic;
 
 namespace Basler.Pylon
@@ -95,7 +94,7 @@ namespace Basler.Pylon
     }
 
     /// <summary>
-    /// One value of the store; the sensor size cannot be written.
+    /// One value of the store.
     /// </summary>
     public class Parameter<T>
     {
@@ -115,11 +114,6 @@ namespace Basler.Pylon
 
         public void SetValue(T value)
         {
-            if (_name == PLCamera.SensorWidth.Name || _name == PLCamera.SensorHeight.Name)
-            {
-                throw new InvalidOperationException(_name + " is read-only.");
-            }
-
             _values[_name] = value;
         }
     }

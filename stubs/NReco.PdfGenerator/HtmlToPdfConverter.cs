@@ -25,8 +25,7 @@ namespace NReco.PdfGenerator
         /// <summary>wkhtmltopdf global options, placed before the page.</summary>
         public string CustomWkHtmlArgs { get; set; }
         /// <summary>
-        /// The wkhtmltopdf file, or a folder holding it. When unset, or when the folder does not
-        /// hold it, wkhtmltopdf is looked up on PATH.
+        /// Set by the program; the stand-in always runs wkhtmltopdf from PATH.
         /// </summary>
         public string PdfToolPath { get; set; }
         public License License { get; } = new License();
@@ -54,7 +53,7 @@ namespace NReco.PdfGenerator
                 args.Append(CustomWkHtmlPageArgs);
                 args.Append(" \"").Append(pdfFile).Append('"');
 
-                var startInfo = new ProcessStartInfo(FindTool(), args.ToString())
+                var startInfo = new ProcessStartInfo(ToolName, args.ToString())
                 {
                     UseShellExecute = false,
                     CreateNoWindow = true,
@@ -91,27 +90,6 @@ namespace NReco.PdfGenerator
                 args.Append(' ').Append(name).Append(' ')
                     .Append(millimetres.Value.ToString(CultureInfo.InvariantCulture)).Append("mm");
             }
-        }
-
-        private string FindTool()
-        {
-            if (string.IsNullOrEmpty(PdfToolPath))
-            {
-                return ToolName;
-            }
-            if (File.Exists(PdfToolPath))
-            {
-                return PdfToolPath;
-            }
-            foreach (var name in new[] { ToolName, ToolName + ".exe" })
-            {
-                var candidate = Path.Combine(PdfToolPath, name);
-                if (File.Exists(candidate))
-                {
-                    return candidate;
-                }
-            }
-            return ToolName;
         }
     }
 }

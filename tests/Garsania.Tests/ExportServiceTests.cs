@@ -49,16 +49,12 @@ namespace Garsania.Tests
             Program.AppSettings = new AppSettingsService(Path.Combine(_dir, "settings.json")).LoadSettings();
             if (_ids == null)
             {
-                Program.GetCameraManager(true);
-                var manager = new ApplicationManager();
-                Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
-                new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
+                var manager = FrameMeasurement.Measure();
                 manager.Measurement.PatientName = "Jane Roe";
                 manager.Measurement.PatientCode = "P-1";
                 manager.Measurement.SampleCode = "S-1";
                 manager.ApproveMeasurement();
-                Assert.True(manager.CreateMeasurement(false, warnOnDuplicateBarcode: false).GetAwaiter().GetResult());
-                new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
+                manager = FrameMeasurement.Measure(warnOnDuplicateBarcode: false);
                 manager.Measurement.PatientName = "Roe/Max";
                 new MeasurementStorageService(Program.AppSettings).Save(manager.Measurement);
                 _ids = manager.Index.Measurements.Select(x => x.Id).ToArray();

@@ -41,10 +41,7 @@ namespace Garsania.Tests
                 ReportTemplatesDefaultsDirectoryPath = Path.Combine(dir, "Templates"),
             }));
             Program.AppSettings = _settings = new AppSettingsService(Path.Combine(dir, "settings.json")).LoadSettings();
-            Program.GetCameraManager(true);
-            var manager = new ApplicationManager();
-            Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
-            return _measurement = new AnalyzeService().Analyze(manager.Measurement, _settings, _ => { });
+            return _measurement = FrameMeasurement.Measure().Measurement;
         }
 
         [Fact]

@@ -30,7 +30,6 @@ namespace Garsania.Tests
             File.WriteAllText(settingsFile, JsonConvert.SerializeObject(new { data_directory = _dataDirectory, use_hardcoded_camera_manager = true }));
             Program.AppSettings = new AppSettingsService(settingsFile).LoadSettings();
             Program.AppSettings.LastAutoCalibrationUtc = DateTime.UtcNow;
-            Program.GetCameraManager(true);
         }
 
         public void Dispose() => Directory.Delete(_dataDirectory, true);
@@ -43,11 +42,9 @@ namespace Garsania.Tests
         /// </summary>
         private ApplicationManager Create(bool analyse)
         {
-            var manager = new ApplicationManager();
-            Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
+            var manager = FrameMeasurement.Measure(analyse);
             if (analyse)
             {
-                new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
                 Storage.Save(manager.Measurement);
                 new IndexStorageService(Program.AppSettings).SynchronizeAndSaveIndex(manager.Index, manager.Measurement);
             }

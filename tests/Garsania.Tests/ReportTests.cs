@@ -37,10 +37,7 @@ namespace Garsania.Tests
             if (_measurement != null)
                 return _measurement;
 
-            Program.GetCameraManager(true);
-            var manager = new ApplicationManager();
-            Assert.True(manager.CreateMeasurement(false).GetAwaiter().GetResult());
-            new AnalyzeService().Analyze(manager.Measurement, Program.AppSettings, _ => { });
+            var manager = FrameMeasurement.Measure();
             manager.Measurement.PatientName = "Jane Roe";
             manager.Measurement.SampleCode = "S-4711";
             manager.ApproveMeasurement();
@@ -95,9 +92,14 @@ namespace Garsania.Tests
             Assert.NotEmpty(subgroups);
             foreach (var rows in subgroups)
             {
-                var values = Regex.Matches(rows, @"<td>≤?(\d+\.\d\d)").Cast<Match>().Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToList();
+                // The value is each row's fifth cell, in the current culture, "≤" (encoded) before a
+                // rounded one and " *" after a warning. Every row's value is read.
+                var values = Regex.Matches(rows, @"<tr class=""[^""]*"">\s*(?:<td>[^<]*</td>\s*){4}<td>(?:&#x2264;)?([^<]*?)(?: \*)?</td>").Cast<Match>()
+                    .Select(m => double.Parse(m.Groups[1].Value, NumberStyles.Number, CultureInfo.CurrentCulture)).ToList();
+                Assert.Equal(Regex.Matches(rows, "<tr class=").Count, values.Count);
                 Assert.Equal(values.OrderByDescending(v => v), values);
             }
+            Assert.Contains(subgroups, rows => Regex.Matches(rows, "<tr class=").Count >= 2);
         }
     }
 }

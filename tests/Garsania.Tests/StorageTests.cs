@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using Garsania.Data;
 using Garsania.Storage;
 using Garsania.Ui;
@@ -12,22 +11,11 @@ namespace Garsania.Tests
     [Collection("Program")]
     public class StorageTests
     {
-        /// <summary>
-        /// A measurement of the in-memory camera's sample array, created and saved as the Analyze
-        /// button does it.
-        /// </summary>
-        private static async Task<(ApplicationManager App, string Db)> CreateMeasurement()
-        {
-            var db = StartTests.LoadSettingsAsProgramDoes();
-            var app = new ApplicationManager();
-            Assert.True(await app.CreateMeasurement(calibrationFromSettings: false));
-            return (app, db);
-        }
-
         [Fact]
-        public async Task SavedMeasurementLoadsWithItsRowsAndValues()
+        public void SavedMeasurementLoadsWithItsRowsAndValues()
         {
-            var measurement = (await CreateMeasurement()).App.Measurement;
+            StartTests.LoadSettingsAsProgramDoes();
+            var measurement = FrameMeasurement.Measure(analyse: false).Measurement;
             var row = measurement.AnalysisDataSet.AnalyticData.Last();
             row.Value = 12345.5;
             row.CalibratedValue = 3.25;

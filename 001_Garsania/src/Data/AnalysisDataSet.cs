@@ -8,9 +8,9 @@ using System.Runtime.Serialization;
 namespace Garsania.Data
 {
     /// <summary>
-    /// Typed DataSet of AnalysisDataSet.xsd (beside this file), in the form the DataSet designer
-    /// generates but with only the members the program uses. The columns, their types and
-    /// defaults below must match the schema: numbers default to 0, AnalyticalValue and ShowResult
+    /// Typed DataSet in the form the DataSet designer generates, but with only the members the
+    /// program uses. The columns, their types and defaults below are those the stored measurements
+    /// and the definition files expect: numbers default to 0, AnalyticalValue and ShowResult
     /// to true, CorrectInSampleYn / CorrectInWellYn / CorrectInChipYn to "Y"; other strings have
     /// no default and read as null.
     /// </summary>

@@ -13,13 +13,11 @@ namespace Garsania.Ui
     {
         public enum RangeBarOrientation
         {
-            Horizontal,
-            Vertical
+            Horizontal
         }
 
         public enum TopBottomOrientation
         {
-            Top,
             Bottom
         }
 
@@ -121,8 +119,6 @@ namespace Garsania.Ui
             set { _scaleOrientation = value; Invalidate(); }
         }
 
-        private bool IsHorizontal => _orientation == RangeBarOrientation.Horizontal;
-
         /// <summary>
         /// The handles are half a mark wide, so the bar leaves that much room at both ends.
         /// </summary>
@@ -130,16 +126,9 @@ namespace Garsania.Ui
 
         private int BarStart => MarkWidth / 2;
 
-        private int BarLength => Math.Max(1, (IsHorizontal ? Width : Height) - MarkWidth);
+        private int BarLength => Math.Max(1, Width - MarkWidth);
 
         private int TotalSpan => Math.Max(1, _totalMaximum - _totalMinimum);
-
-        /// <summary>
-        /// With the scale at the top (or left), the handles sit below (or right of) the scale.
-        /// </summary>
-        private int MarkOffset => _scaleOrientation == TopBottomOrientation.Top ? ScaleSize : 0;
-
-        private int ScaleSize => _heightOfTick + 2 + (IsHorizontal ? Font.Height : TextRenderer.MeasureText(_totalMaximum.ToString(), Font).Width);
 
         private int ValueToPosition(int value)
         {
@@ -152,22 +141,12 @@ namespace Garsania.Ui
             return Math.Max(_totalMinimum, Math.Min(_totalMaximum, value));
         }
 
-        /// <summary>
-        /// Builds a rectangle from a position along the bar and one across it.
-        /// </summary>
-        private Rectangle Rect(int along, int across, int alongSize, int acrossSize)
-        {
-            return IsHorizontal
-                ? new Rectangle(along, across, alongSize, acrossSize)
-                : new Rectangle(across, along, acrossSize, alongSize);
-        }
-
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             var g = e.Graphics;
 
-            var barAcross = MarkOffset + (_heightOfMark - _heightOfBar) / 2;
+            var barTop = (_heightOfMark - _heightOfBar) / 2;
             var minPosition = ValueToPosition(_rangeMinimum);
             var maxPosition = ValueToPosition(_rangeMaximum);
 
@@ -175,26 +154,26 @@ namespace Garsania.Ui
             using (var outerBrush = new SolidBrush(ForeColor))
             using (var innerBrush = new SolidBrush(_innerColor))
             {
-                g.FillRectangle(outerBrush, Rect(BarStart, barAcross, BarLength, _heightOfBar));
-                g.FillRectangle(innerBrush, Rect(minPosition, barAcross, Math.Max(0, maxPosition - minPosition), _heightOfBar));
+                g.FillRectangle(outerBrush, BarStart, barTop, BarLength, _heightOfBar);
+                g.FillRectangle(innerBrush, minPosition, barTop, Math.Max(0, maxPosition - minPosition), _heightOfBar);
             }
-            g.DrawRectangle(SystemPens.ControlDarkDark, Rect(BarStart, barAcross, BarLength, _heightOfBar));
+            g.DrawRectangle(SystemPens.ControlDarkDark, BarStart, barTop, BarLength, _heightOfBar);
 
             // handles
             foreach (var position in new[] { minPosition, maxPosition })
             {
-                var mark = Rect(position - MarkWidth / 2, MarkOffset, MarkWidth, _heightOfMark - 1);
+                var mark = new Rectangle(position - MarkWidth / 2, 0, MarkWidth, _heightOfMark - 1);
                 g.FillRectangle(SystemBrushes.Control, mark);
                 g.DrawRectangle(SystemPens.ControlDarkDark, mark);
             }
 
-            // scale: ticks and their values
+            // scale below the bar: ticks and their values
             if (_divisionNum <= 0)
             {
                 return;
             }
 
-            var tickAcross = _scaleOrientation == TopBottomOrientation.Top ? ScaleSize - _heightOfTick : _heightOfMark + 1;
+            var tickTop = _heightOfMark + 1;
             using (var pen = new Pen(ForeColor))
             using (var textBrush = new SolidBrush(ForeColor))
             {
@@ -202,16 +181,12 @@ namespace Garsania.Ui
                 {
                     var value = _totalMinimum + (int)Math.Round((double)TotalSpan * i / _divisionNum);
                     var position = ValueToPosition(value);
-                    var tick = Rect(position, tickAcross, 0, _heightOfTick);
-                    g.DrawLine(pen, tick.Left, tick.Top, tick.Right, tick.Bottom);
+                    g.DrawLine(pen, position, tickTop, position, tickTop + _heightOfTick);
 
                     var text = value.ToString();
-                    var textSize = g.MeasureString(text, Font);
-                    var textAcross = _scaleOrientation == TopBottomOrientation.Top ? 0 : tickAcross + _heightOfTick + 1;
-                    var textAlong = Math.Max(0, Math.Min((IsHorizontal ? Width : Height) - (IsHorizontal ? textSize.Width : textSize.Height),
-                        position - (IsHorizontal ? textSize.Width : textSize.Height) / 2));
-                    var location = IsHorizontal ? new PointF(textAlong, textAcross) : new PointF(textAcross, textAlong);
-                    g.DrawString(text, Font, textBrush, location);
+                    var textWidth = g.MeasureString(text, Font).Width;
+                    var textLeft = Math.Max(0, Math.Min(Width - textWidth, position - textWidth / 2));
+                    g.DrawString(text, Font, textBrush, textLeft, tickTop + _heightOfTick + 1);
                 }
             }
         }
@@ -228,7 +203,7 @@ namespace Garsania.Ui
                 return;
             }
 
-            var position = IsHorizontal ? e.X : e.Y;
+            var position = e.X;
             var minDistance = Math.Abs(position - ValueToPosition(_rangeMinimum));
             var maxDistance = Math.Abs(position - ValueToPosition(_rangeMaximum));
             if (minDistance == maxDistance)
@@ -248,7 +223,7 @@ namespace Garsania.Ui
             base.OnMouseMove(e);
             if (_draggedHandle != 0)
             {
-                MoveHandle(IsHorizontal ? e.X : e.Y);
+                MoveHandle(e.X);
             }
         }
 
