@@ -158,5 +158,14 @@ namespace Garsania.Tests
 
             Assert.Equal(manager.Measurement.UID, repaired.Measurements.Single().Id);
         }
+
+        [Fact]
+        public void EmptyIndexFile_IsRepairedAtStart()
+        {
+            var manager = Create(false);
+            File.WriteAllText(Path.Combine(Program.AppSettings.DbDirectoryPath, "index.json"), "");
+
+            Assert.Equal(manager.Measurement.UID, new ApplicationManager().Index.Measurements.Single().Id);
+        }
     }
 }

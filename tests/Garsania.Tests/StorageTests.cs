@@ -1,6 +1,10 @@
+using System;
+using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Garsania.Data;
 using Garsania.Storage;
 using Garsania.Ui;
@@ -28,6 +32,25 @@ namespace Garsania.Tests
                 measurement.AnalysisDataSet.AnalyticData.Select(x => (x.FeatureName, x.X, x.Y, x.Value, x.CalibratedValue, x.CorrectInSampleYn)),
                 loaded.AnalysisDataSet.AnalyticData.Select(x => (x.FeatureName, x.X, x.Y, x.Value, x.CalibratedValue, x.CorrectInSampleYn)));
             Assert.Equal(3.25, loaded.AnalysisDataSet.AnalyticData.Last().CalibratedValue);
+        }
+
+        [Fact]
+        public void SaveThatFails_Throws()
+        {
+            StartTests.LoadSettingsAsProgramDoes();
+            var measurement = FrameMeasurement.Measure(analyse: false).Measurement;
+
+            Assert.ThrowsAny<UnauthorizedAccessException>(() => new MeasurementStorageService(Program.AppSettings).Save(Program.AppSettings.DbDirectoryPath, measurement));
+        }
+
+        [Fact]
+        public void FileHoldingAnotherType_IsRefusedBeforeItIsBuilt()
+        {
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new ArrayList());
+            stream.Position = 0;
+
+            Assert.Throws<SerializationException>(() => new SerializationService<MeasurementResult>().ReadFromStream(stream));
         }
 
         [Fact]

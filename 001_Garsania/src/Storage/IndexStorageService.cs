@@ -35,7 +35,8 @@ namespace Garsania.Storage
                 var indexContent = File.ReadAllText(IndexFilePath);
                 var index = JsonConvert.DeserializeObject<DataIndex>(indexContent);
 
-                return index;
+                // An empty file reads as null; it is repaired like an unreadable one.
+                return index ?? GetRepairedIndex();
             }
             catch (Exception ex)
             {

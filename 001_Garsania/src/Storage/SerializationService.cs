@@ -22,6 +22,7 @@ namespace Garsania.Storage
             {
                 _logger.Warn("Error while saving measurement to " + filePath + ": " + ex.Message);
                 _logger.Trace(ex);
+                throw;
             }
         }
 
@@ -47,7 +48,7 @@ namespace Garsania.Storage
         {
             try
             {
-                var binaryFormatter = new BinaryFormatter();
+                var binaryFormatter = new BinaryFormatter { Binder = new MeasurementSerializationBinder() };
                 return (T)binaryFormatter.Deserialize(stream);
             }
             catch (System.Exception ex)
