@@ -25,9 +25,9 @@ namespace Garsania
         public void RenderHtmlToPdf(PdfOptions options, string html, string footerPath, string targetFilePath)
         {
             _logger.Trace("Rendering report to file " + targetFilePath + " ...");
-            if(!Directory.Exists(Path.GetDirectoryName(targetFilePath)))
+            if(!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(targetFilePath))))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(targetFilePath) ?? "");
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(targetFilePath)) ?? "");
             }
 
             try
@@ -79,7 +79,7 @@ namespace Garsania
         /// </summary>
         public string RenderHtmlToPdf(PdfOptions options, string html, string footerPath)
         {
-            var tempFile = Path.GetTempFileName() + ".pdf";
+            var tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             RenderHtmlToPdf(options, html, footerPath, tempFile);
             return tempFile;
         }

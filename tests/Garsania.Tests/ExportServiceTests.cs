@@ -53,6 +53,7 @@ namespace Garsania.Tests
                 manager.Measurement.PatientName = "Jane Roe";
                 manager.Measurement.PatientCode = "P-1";
                 manager.Measurement.SampleCode = "S-1";
+                manager.Measurement.Info = "Info-1";
                 manager.ApproveMeasurement();
                 manager = FrameMeasurement.Measure(warnOnDuplicateBarcode: false);
                 manager.Measurement.PatientName = "Roe/Max";
@@ -130,7 +131,7 @@ namespace Garsania.Tests
             }
             var p = storage.LoadByFilePath(packed);
             Assert.Equal(m.Barcode, p.Barcode);
-            Assert.Equal("", p.PatientName);
+            Assert.Equal(new[] { "", "", "" }, new[] { p.PatientName, p.PatientCode, p.Info });
             Assert.Equal(SpotValue(m), SpotValue(p));
         }
 

@@ -64,6 +64,24 @@ namespace Garsania.Tests
             var file = new ReportGeneratorService(Program.AppSettings).RenderToPdfFile(ApprovedMeasurement());
 
             Assert.Equal("%PDF", new string(File.ReadAllBytes(file).Take(4).Select(b => (char)b).ToArray()));
+            Assert.False(File.Exists(Path.ChangeExtension(file, null)));
+        }
+
+        [Fact]
+        public void RenderHtmlToPdf_ToABareFileName_WritesItInTheWorkingDirectory()
+        {
+            ApprovedMeasurement();
+            var file = Path.GetRandomFileName() + ".pdf";
+            try
+            {
+                new PdfGeneratorService(Program.AppSettings).RenderHtmlToPdf(new PdfOptions(), "<p>report</p>", null, file);
+
+                Assert.True(File.Exists(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -72,6 +90,9 @@ namespace Garsania.Tests
             var measurement = ApprovedMeasurement();
             var folder = Directory.CreateDirectory(Path.Combine(Program.AppSettings.ReportTemplatesCustomDirectoryPath, "Mine [en]")).FullName;
             File.WriteAllText(Path.Combine(folder, "index.html"), "<p>$Model.Translations.PatientName$: $Model.Patient.PatientName$</p>$Model.Measurements:{m|<i>$m.Allergen$</i>}$");
+            // A shared file of the same name does not replace the template's own.
+            var shared = Directory.CreateDirectory(Path.Combine(Program.AppSettings.ReportTemplatesCustomDirectoryPath, "_shared")).FullName;
+            File.WriteAllText(Path.Combine(shared, "index.html"), "<p>shared</p>");
             Program.AppSettings.SelectedReportTemplate = "Mine";
 
             var html = new ReportGeneratorService(Program.AppSettings).RenderToString(measurement, ReportGeneratorService.ReportGeneratorMode.Html);

@@ -58,10 +58,10 @@ namespace Garsania.Export
             foreach (var id in ids)
             {
                 var measurement = _measurementStorageService.LoadById(id);
-                var bmp = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
+                using var bmp = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
                 bmp.Save(Path.Combine(targetDirectory, measurement.Barcode.Substring(0, 8) + $"_full_orig.bmp"), ImageFormat.Bmp);
 
-                var bmpBrightness = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
+                using var bmpBrightness = Garsania.Pylon.ImageConverter.ConvertToBitmap(measurement.imageSize.Width, measurement.imageSize.Height, measurement.Pixels);
                 // Replaces the palette with a linear gray ramp, entry i mapping to (i, i, i); this
                 // assumes an indexed 256-entry palette.
                 var p = bmpBrightness.Palette;
@@ -85,7 +85,7 @@ namespace Garsania.Export
                         int width = (int)(row.Size * measurement.DrawScalingFactor) + 4;
                         int height = (int)(row.Size * measurement.DrawScalingFactor) + 4;
 
-                        var croppedUnscaled = new Bitmap(width, height);
+                        using var croppedUnscaled = new Bitmap(width, height);
                         using (var g = Graphics.FromImage(croppedUnscaled))
                         {
                             g.DrawImage(bmp, new Rectangle(0, 0, croppedUnscaled.Width, croppedUnscaled.Height),
@@ -96,7 +96,7 @@ namespace Garsania.Export
                         croppedUnscaled.Save(Path.Combine(targetDirectory, $"{measurement.Barcode.Substring(0, 8)}_{row.FeatureName}_{(FeatureFlag)row.Flag}_orig.bmp"), ImageFormat.Bmp);
                         count++;
 
-                        var croppedBrightness = new Bitmap(width, height);
+                        using var croppedBrightness = new Bitmap(width, height);
                         using (var g = Graphics.FromImage(croppedBrightness))
                         {
                             g.DrawImage(bmpBrightness, new Rectangle(0, 0, croppedBrightness.Width, croppedBrightness.Height),

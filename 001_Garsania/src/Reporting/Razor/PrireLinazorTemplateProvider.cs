@@ -57,7 +57,7 @@ namespace Garsania.Reporting.Razor
                 templateParts[1] = templateParts[1].Substring(0, templateParts[1].Length - ".cshtml".Length);
             }
 
-            // Unlike the StringTemplate engine, the first existing file wins: template folder,
+            // As in the StringTemplate engine, the first existing file wins: template folder,
             // then custom _shared, then defaults _shared.
             var directories = new string[] {
                 Path.Combine(_templateDirectory, templateParts[1] + ".cshtml"),

@@ -48,14 +48,15 @@ namespace Garsania.Reporting.StringTemplate
             };
 
             var filePath = "";
-            // The loop does not stop at the first hit, so a later directory overrides an earlier
-            // one: defaults _shared, then custom _shared, then the template folder.
+            // The first existing file wins: template folder, then custom _shared, then defaults
+            // _shared.
             foreach (var directory in directories)
             {
                 var testFilePath = Path.Combine(directory, templateKey + ".html");
                 if (File.Exists(testFilePath))
                 {
                     filePath = testFilePath;
+                    break;
                 }
             }
 
