@@ -77,7 +77,8 @@ namespace Garsania.Extensions
             {
                 // Draws straight onto the control, so the rectangle disappears on the next
                 // Refresh.
-                imageViewer.CreateGraphics().DrawRectangle(Pens.Red, imageViewer.Selection);
+                using (var graphics = imageViewer.CreateGraphics())
+                    graphics.DrawRectangle(Pens.Red, imageViewer.Selection);
             }
         }
 

@@ -241,10 +241,11 @@ namespace Garsania.Ui
             }
             catch (Exception exception)
             {
-                // Any failure is only logged, including a missing field reported by
-                // BuildRequestModel. The dialog still closes below without telling the user.
+                // Any failure, including a missing field reported by BuildRequestModel, is logged
+                // and shown before the dialog closes below.
                 _logger.Warn("Unable to fetch interpretation: " + exception.Message);
                 _logger.Trace(exception);
+                MessageBox.Show("Unable to fetch interpretation: " + exception.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {

@@ -315,6 +315,7 @@ namespace Garsania.Ui
             if (Image == null) return;
 
             _palette = Image.Palette;
+            if (_palette.Entries.Length < 256) return;
 
             // 255 / (the difference between upper and lower) = shift factor
             float shift = 255.0f / (upper - lower);  

@@ -586,6 +586,7 @@ namespace Garsania.Ui
             btnAnalyze.Enabled = yesNo;
             btnApprove.Enabled = yesNo;
             btnExport.Enabled = yesNo;
+            btnCheckImageXplorer.Enabled = yesNo;
             grdNew.Enabled = yesNo;
             analyticDataDataGridView.Enabled = yesNo;
             pictureBox.Enabled = yesNo;
@@ -762,6 +763,8 @@ namespace Garsania.Ui
 
                     Invoke(new MethodInvoker(() =>
                     {
+                        // A render for a measurement that is no longer selected is dropped.
+                        if (measurement != _appManager.Measurement) return;
                         // Opening the PDF and fetching an interpretation are offered only for
                         // approved measurements.
                         btnOpenPdf.Enabled = measurement.Approved;
@@ -774,6 +777,7 @@ namespace Garsania.Ui
                     _logger.Warn(ex, $"Unable to render report: {ex.Message}");
                     Invoke(new MethodInvoker(() =>
                     {
+                        if (measurement != _appManager.Measurement) return;
                         btnOpenPdf.Enabled = false;
                         // When rendering fails, the PDF button stays off, but an approved
                         // measurement can still fetch an interpretation.
@@ -1497,7 +1501,7 @@ namespace Garsania.Ui
         /// <param name="e">Event Arguments</param>
         private void pictureBox_MouseDown(object sender, MouseEventArgs e)
         {
-            _appManager.Measurement.HandleMouseDown(pictureBox, e);
+            _appManager.Measurement?.HandleMouseDown(pictureBox, e);
         }
         /// <summary>
         /// Handle MouseUp event for the image.
@@ -1506,6 +1510,10 @@ namespace Garsania.Ui
         /// <param name="e">Event Arguments</param>
         private void pictureBox_MouseUp(object sender, MouseEventArgs e)
         {
+            if (_appManager.Measurement == null)
+            {
+                return;
+            }
             _appManager.Measurement.HandleMouseUp(pictureBox, e);
             // The measurement and index are saved on every mouse release, whether or not the click
             // changed anything.
