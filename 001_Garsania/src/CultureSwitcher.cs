@@ -11,6 +11,7 @@ namespace Garsania
     public class CultureSwitcher : IDisposable
     {
         private readonly CultureInfo _previousCulture;
+        private readonly CultureInfo _previousUiCulture;
 
         /// <summary>
         /// An unknown culture name throws CultureNotFoundException.
@@ -19,13 +20,15 @@ namespace Garsania
 
         public CultureSwitcher(CultureInfo culture)
         {
-            _previousCulture = Thread.CurrentThread.CurrentUICulture;
+            _previousCulture = Thread.CurrentThread.CurrentCulture;
+            _previousUiCulture = Thread.CurrentThread.CurrentUICulture;
             Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture = culture;
         }
         
         public void Dispose()
         {
-            Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture = _previousCulture;
+            Thread.CurrentThread.CurrentUICulture = _previousUiCulture;
+            Thread.CurrentThread.CurrentCulture = _previousCulture;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Garsania
     /// <typeparam name="T"></typeparam>
     public class Logger<T> : ILogger<T>
     {
-        private static readonly NLog.ILogger _logger = LogManager.GetLogger("T");
+        private static readonly NLog.ILogger _logger = LogManager.GetLogger(typeof(T).Name);
 
         /// <summary>
         /// Maps Microsoft.Extensions.Logging levels onto NLog. Critical is written as Error, and

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using Garsania.Settings;
 using Garsania.Translations;
 using Newtonsoft.Json;
@@ -24,6 +25,26 @@ namespace Garsania.Tests
 
             Assert.Equal("Milk", translations["Summary_Milk"]);
             Assert.Equal("Hen's egg", translations["Summary_Egg"]);
+        }
+
+        [Fact]
+        public void CultureSwitcher_RestoresTheFormattingAndTheUiCulture()
+        {
+            var thread = Thread.CurrentThread;
+            var (culture, uiCulture) = (thread.CurrentCulture, thread.CurrentUICulture);
+            try
+            {
+                thread.CurrentCulture = new CultureInfo("de-DE");
+                thread.CurrentUICulture = new CultureInfo("en-US");
+                using (new CultureSwitcher("fr-FR"))
+                    Assert.Equal("fr-FR", thread.CurrentCulture.Name);
+
+                Assert.Equal(new[] { "de-DE", "en-US" }, new[] { thread.CurrentCulture.Name, thread.CurrentUICulture.Name });
+            }
+            finally
+            {
+                (thread.CurrentCulture, thread.CurrentUICulture) = (culture, uiCulture);
+            }
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Garsania.Calibration
                 });
                 allImages[exposure] = imageResult.AccumulatedPixels;
 
-                var lastImage = Analysis.ImageConverter.ConvertToBitmap(imageResult.AccumulatedPixels, edges.Width,
+                using var lastImage = Analysis.ImageConverter.ConvertToBitmap(imageResult.AccumulatedPixels, edges.Width,
                     edges.Height);
 
                 // Overwritten for each exposure, so only the most recent image is left for
