@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -58,6 +59,20 @@ namespace Garsania.Tests
 
             Assert.Equal("OK", Storage.LoadById(manager.Measurement.UID).QCResult);
             Assert.Equal("OK", new IndexStorageService(Program.AppSettings).LoadIndex().Measurements.Single().Qc);
+        }
+
+        [Fact]
+        public void ImageCheck_AnalysesEachOfItsFiveMeasurements()
+        {
+            // btnCheckImageXplorer_Click: ImageQcBackgroundWorker runs this on a reporting worker.
+            Program.GetCameraManager(true);
+            var manager = new ApplicationManager();
+
+            manager.CreateAndAnalyze5Measurements(new BackgroundWorker { WorkerReportsProgress = true });
+
+            var index = new IndexStorageService(Program.AppSettings).LoadIndex().Measurements;
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, index.Select(x => x.Id).OrderBy(x => x));
+            Assert.All(index, x => Assert.Equal("OK", Storage.LoadById(x.Id).QCResult));
         }
 
         [Fact]
