@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using Garsania.Analysis;
@@ -63,6 +64,23 @@ namespace Garsania.Tests
             var (result, _) = Analyze(new InMemoryCameraManager { ImageBytes = Enumerable.Repeat((byte)210, 1280 * 960).ToArray() });
 
             Assert.Equal(QcResult.Failed, result.AutomaticQcResult);
+        }
+
+        [Fact]
+        public void BackgroundStatistics_StaysInTheCropAndGivesTheStandardDeviation()
+        {
+            // Original 20 x 20, crop its left half: rows alternate 100 and 110 inside the crop, 5000
+            // outside. The spot covers the sampled pixel of rows 8 and 9 up to the crop's right edge.
+            var pixels = Enumerable.Range(0, 400).Select(p => (ushort)(p % 20 >= 10 ? 5000 : p / 20 % 2 == 0 ? 100 : 110)).ToArray();
+
+            var result = new BackgroundStatisticsService(NullLogger<BackgroundStatisticsService>.Instance).Calculate(new BackgroundStatisticsService.BackgroundStatisticsParameter
+            {
+                CroppedSize = new RectangleF(0, 0, 10, 20), OriginalPixels = pixels, OriginalWidth = 20, ScalingFactor = 1,
+                Spots = new List<AnalysisResultSpot> { new AnalysisResultSpot { X = 9, Y = 9, Size = 2 } },
+            });
+
+            Assert.Equal(110, result.BackgroundMax);
+            Assert.Equal(Math.Sqrt(8 * 25 / 7d), result.BackgroundStandardDeviation, 6);
         }
 
         [Fact]

@@ -78,6 +78,12 @@ namespace Garsania.Analysis.Analysis
                     x = newX + 3;
                 }
 
+                // A row whose spots reach the right edge of the crop has no background pixel.
+                if (x >= croppedSize.Width)
+                {
+                    continue;
+                }
+
                 // Cropped coordinates are offset into the original image. pos is a row-major index
                 // using the original width.
                 int croppedX = (int) (x + croppedSize.X);
@@ -179,9 +185,8 @@ namespace Garsania.Analysis.Analysis
                 BackgroundAverage = backgroundPixelValues.Select(Convert.ToInt32).Average();
                 // This is the mean absolute deviation from the trimmed average.
                 BackgroundAverageDifference = backgroundPixelValues.Average(x => Math.Abs(BackgroundAverage - x));
-                // This equals BackgroundAverageDifference / sqrt(n-1). A difference of 30 with
-                // n=361 gives 30/19 ≈ 1.58. With n=1 the division is by zero.
-                BackgroundStandardDeviation = Math.Sqrt(Math.Pow(BackgroundAverageDifference, 2) / (backgroundPixelValues.Length - 1));
+                // The sample standard deviation of the trimmed values. With n=1 the division is by zero.
+                BackgroundStandardDeviation = Math.Sqrt(backgroundPixelValues.Sum(x => Math.Pow(x - BackgroundAverage, 2)) / (backgroundPixelValues.Length - 1));
                 // An average of 0 yields Infinity or NaN.
                 BackgroundCv = BackgroundStandardDeviation / BackgroundAverage;
             }
