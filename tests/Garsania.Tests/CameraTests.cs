@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Threading.Tasks;
 using Garsania.Analysis;
@@ -16,6 +17,7 @@ using Xunit;
 namespace Garsania.Tests
 {
     using Calibration = Garsania.Analysis.Calibration.Calibration;
+    using LockBitmap = Garsania.Analysis.Analysis.LockBitmap;
 
     public class CameraTests
     {
@@ -81,6 +83,21 @@ namespace Garsania.Tests
 
             Assert.Equal(110, result.BackgroundMax);
             Assert.Equal(Math.Sqrt(8 * 25 / 7d), result.BackgroundStandardDeviation, 6);
+        }
+
+        [Fact]
+        public void LockBitmap_SetsTheGrayOfA24BitPixel()
+        {
+            using (var bitmap = new Bitmap(4, 1, PixelFormat.Format24bppRgb))
+            {
+                var locked = new LockBitmap(bitmap);
+                locked.LockBits();
+
+                locked.SetPixel8BitGray(1, 0, 200);
+
+                Assert.Equal(200, locked.GetPixel8BitGray(1, 0));
+                Assert.Equal(0, locked.GetPixel8BitGray(0, 0));
+            }
         }
 
         [Fact]

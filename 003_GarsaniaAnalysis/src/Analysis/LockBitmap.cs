@@ -104,7 +104,7 @@ namespace Garsania.Analysis.Analysis
 		public void SetPixel8BitGray(int x, int y, byte intensity)
 		{
 			// Get start index of the specified pixel
-			int i = ((y * _bitmapData.Stride) + x);
+			int i = ((y * _bitmapData.Stride) + (x * (Depth / 8)));
 
 			Pixels[i] = intensity;
 		}
