@@ -54,6 +54,20 @@ namespace Garsania.Tests
         }
 
         [Fact]
+        public void ShortEdgesExposure_FindsTheTestArray()
+        {
+            // At 1000 µs the stand-in's test array background is about 140 instead of 210.
+            Environment.SetEnvironmentVariable("PYLON_STANDIN_FRAME", Path.Combine(Path.GetDirectoryName(typeof(ImageXplorerTests).Assembly.Location), "../../../../../stubs/frames/imagexplorer_test_1500exp.bin"));
+            var settings = Program.AppSettings = NewSettings();
+            settings.EdgeCalibrationAutoExposure = false;
+            settings.EdgeCalibrationExposure = 1000;
+
+            var edges = CalibrationForm.FindEdges(Program.GetCameraManager(true), settings);
+
+            Assert.Equal((440, 320, 632, 322), (edges.X, edges.Y, edges.Width, edges.Height));
+        }
+
+        [Fact]
         public void FrameWithoutArray_EdgesSearchThrows()
         {
             var camera = new InMemoryCameraManager { ImageBytes = Enumerable.Repeat((byte)210, 1280 * 960).ToArray() };

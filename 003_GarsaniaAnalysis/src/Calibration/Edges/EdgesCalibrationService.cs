@@ -109,10 +109,11 @@ namespace Garsania.Analysis.Calibration.Edges
                 // The histogram covers only the upper half of the intensity range, 127 to 256.
                 Cv2.CalcHist(new[] { clone }, new[] { 0 }, null, hist, 1, new[] { 256 }, new[] { new Rangef(127, 256) });
                 Cv2.MinMaxLoc(hist, out var _, out var _, out var _, out var maxVal);
-                // The threshold is set 20 below the histogram bin with the highest count.
-                // MinMaxLoc returns that location as a point, and for a 256x1 histogram its Y is
-                // the bin index. For example, peak bin 60 gives threshold 40.
-                Cv2.Threshold(clone, clone, (maxVal.Y - 20) % 256, 256, ThresholdTypes.Binary);
+                // The threshold is set 20 below the intensity of the histogram bin with the highest
+                // count. MinMaxLoc returns that location as a point, and for a 256x1 histogram its Y
+                // is the bin index; the 256 bins share the intensities 127 to 256, so bin b starts at
+                // 127 + b * 129 / 256. For example, peak bin 164 (intensity 209.6) gives threshold 189.6.
+                Cv2.Threshold(clone, clone, (127 + maxVal.Y * 129 / 256.0 - 20) % 256, 256, ThresholdTypes.Binary);
 
                 using (var kernel = Mat.Ones(kernelSize, kernelSize, MatType.CV_8UC1))
                 {
