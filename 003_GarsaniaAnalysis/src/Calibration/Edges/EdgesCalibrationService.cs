@@ -97,7 +97,7 @@ namespace Garsania.Analysis.Calibration.Edges
         {
             if (originalImage.Channels() > 1)
             {
-                Cv2.CvtColor(originalImage, originalImage, ColorConversionCodes.RGB2GRAY);
+                Cv2.CvtColor(originalImage, originalImage, ColorConversionCodes.BGR2GRAY);
             }
 
             var clone = new Mat();
@@ -197,9 +197,11 @@ namespace Garsania.Analysis.Calibration.Edges
         {
             // This is a view into originalImage without a copy, so the mean covers only the box's
             // pixels.
-            var masked = new Mat(originalImage, boundingBox);
-            var mean = Cv2.Mean(masked);
-            return 255 - mean.Val0;
+            using (var masked = new Mat(originalImage, boundingBox))
+            {
+                var mean = Cv2.Mean(masked);
+                return 255 - mean.Val0;
+            }
         }
 
         /// <summary>
