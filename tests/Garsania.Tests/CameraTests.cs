@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Garsania.Analysis;
@@ -26,6 +27,21 @@ namespace Garsania.Tests
         internal class Definitions : EmbeddedDefinitionsProvider
         {
             public override Task<IList<Definition>> LoadAdditionalDefinitions() => Task.FromResult<IList<Definition>>(null);
+        }
+
+        /// <summary>
+        /// A custom definition that cannot be read at the first load, and is mended before the next.
+        /// </summary>
+        private class FailingOnceDefinitions : Definitions
+        {
+            private bool _failed;
+
+            public override Task<IList<Definition>> LoadAdditionalDefinitions()
+            {
+                if (_failed) return base.LoadAdditionalDefinitions();
+                _failed = true;
+                throw new IOException("custom definition unreadable");
+            }
         }
 
         /// <summary>
@@ -98,6 +114,18 @@ namespace Garsania.Tests
                 Assert.Equal(200, locked.GetPixel8BitGray(1, 0));
                 Assert.Equal(0, locked.GetPixel8BitGray(0, 0));
             }
+        }
+
+        [Fact]
+        public async Task FindDefinition_AfterAFailedLoad_LoadsAgain()
+        {
+            var definitions = new FailingOnceDefinitions();
+            await Assert.ThrowsAsync<IOException>(() => definitions.FindDefinition("02"));
+
+            var second = definitions.FindDefinition("02");
+
+            Assert.Same(second, await Task.WhenAny(second, Task.Delay(10000)));
+            Assert.StartsWith("02", (await second).Name);
         }
 
         [Fact]

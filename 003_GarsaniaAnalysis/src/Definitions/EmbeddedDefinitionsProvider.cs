@@ -22,19 +22,26 @@ namespace Garsania.Analysis.Definitions
 
         /// <summary>
         /// The semaphore makes concurrent first callers load only once. An exception while loading
-        /// skips Release and blocks later callers.
+        /// reaches the caller and leaves nothing cached, so the next call loads again.
         /// </summary>
         public async Task<IList<Definition>> LoadDefinitions()
         {
             await _definitionsSemaphore.WaitAsync();
-            if (_definitions == null)
+            try
             {
-                _definitions = new List<Definition>();
-                _definitions.AddRange(await LoadAdditionalDefinitions() ?? Enumerable.Empty<Definition>());
-                _definitions.AddRange(LoadEmbeddedDefinitions() ?? Enumerable.Empty<Definition>());
+                if (_definitions == null)
+                {
+                    var definitions = new List<Definition>();
+                    definitions.AddRange(await LoadAdditionalDefinitions() ?? Enumerable.Empty<Definition>());
+                    definitions.AddRange(LoadEmbeddedDefinitions() ?? Enumerable.Empty<Definition>());
+                    _definitions = definitions;
+                }
+            }
+            finally
+            {
+                _definitionsSemaphore.Release();
             }
 
-            _definitionsSemaphore.Release();
             return _definitions;
         }
 
