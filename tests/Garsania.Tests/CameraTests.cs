@@ -129,6 +129,15 @@ namespace Garsania.Tests
         }
 
         [Fact]
+        public void ValidateBarcode_EmptyOrShort_GivesTheLengthError()
+        {
+            var service = new BarcodeService(NullLogger<BarcodeService>.Instance);
+
+            Assert.Equal(new[] { AnalysisError.NoBarcodeDetected }, service.ValidateBarcode(null, null, true));
+            Assert.Equal(new[] { AnalysisError.BarcodeTooShort }, service.ValidateBarcode("02SMP001", null, true));
+        }
+
+        [Fact]
         public async Task FindDefinition_FindsTheSampleArraysDefinition()
         {
             var definition = await new Definitions().FindDefinition("02");
