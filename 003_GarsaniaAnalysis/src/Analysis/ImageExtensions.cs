@@ -40,14 +40,14 @@ namespace Garsania.Analysis.Analysis
 		/// <summary>
 		/// Walks the cropped image in 3x3 blocks and subtracts from each block the noise median of
 		/// the spot nearest its top-left corner. Spot positions are scaled by DrawScalingFactor to
-		/// match pixel coordinates. With width 10, blocks start at 0, 3 and 6, so column 9 is never
-		/// reached.
+		/// match pixel coordinates. With width 10, blocks start at 0, 3, 6 and 9; the pixels of the
+		/// last block that lie outside the image are skipped.
 		/// </summary>
 		public static void SubtractBackground(this AnalysisResult measurement)
 		{
-			for (int i = 0; i < measurement.CroppedPixelsWidth - 2; i += 3)
+			for (int i = 0; i < measurement.CroppedPixelsWidth; i += 3)
 			{
-				for (int j = 0; j < measurement.CroppedPixelsHeight - 2; j += 3)
+				for (int j = 0; j < measurement.CroppedPixelsHeight; j += 3)
 				{
 					int minDistance = int.MaxValue;
 					string featureName = string.Empty;
