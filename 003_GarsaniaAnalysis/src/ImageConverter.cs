@@ -32,6 +32,8 @@ namespace Garsania.Analysis
       }
       else
       {
+        output.UnlockBits(data);
+        output.Dispose();
         throw new Exception($"The specified image width would result in a skewed image. Image width should be devisible by 4.");
       }
       
@@ -85,8 +87,8 @@ namespace Garsania.Analysis
     {
       var output = new ushort[bytes.Length/2];
       // Byte order follows the machine; an odd trailing byte is dropped, since the output holds
-      // Length/2 values but the copy count is the full length.
-      Buffer.BlockCopy(bytes, 0, output, 0, bytes.Length);
+      // Length/2 values and only those are copied.
+      Buffer.BlockCopy(bytes, 0, output, 0, output.Length * 2);
       return output;
     }
 
