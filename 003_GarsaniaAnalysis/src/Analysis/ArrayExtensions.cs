@@ -89,6 +89,7 @@ namespace Garsania.Analysis.Analysis
             }
             // transform the points
             matrix.TransformPoints(points);
+            matrix.Dispose();
             i = 0;
 
             // write back results

@@ -58,6 +58,10 @@ namespace Garsania.Analysis.Analysis
 				g.FillEllipse(black, spotRect);
 			}
 
+			g.Dispose();
+			white.Dispose();
+			black.Dispose();
+
 			_lockMask = new LockBitmap(_mask);
 			_lockMask.LockBits();
 		}

@@ -44,6 +44,11 @@ namespace Garsania.Analysis.Analysis
 				}
 			}
 
+			_lockBitmap.UnlockBits();
+			g.Dispose();
+			mask.Dispose();
+			white.Dispose();
+			black.Dispose();
 			return this;
 		}
 
