@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Garsania.Analysis;
@@ -15,6 +18,7 @@ using Xunit;
 namespace Garsania.Tests
 {
     using Calibration = Garsania.Analysis.Calibration.Calibration;
+    using LockBitmap = Garsania.Analysis.Analysis.LockBitmap;
 
     public class CameraTests
     {
@@ -23,6 +27,21 @@ namespace Garsania.Tests
         internal class Definitions : EmbeddedDefinitionsProvider
         {
             public override Task<IList<Definition>> LoadAdditionalDefinitions() => Task.FromResult<IList<Definition>>(null);
+        }
+
+        /// <summary>
+        /// A custom definition that cannot be read at the first load, and is mended before the next.
+        /// </summary>
+        private class FailingOnceDefinitions : Definitions
+        {
+            private bool _failed;
+
+            public override Task<IList<Definition>> LoadAdditionalDefinitions()
+            {
+                if (_failed) return base.LoadAdditionalDefinitions();
+                _failed = true;
+                throw new IOException("custom definition unreadable");
+            }
         }
 
         /// <summary>
@@ -63,6 +82,59 @@ namespace Garsania.Tests
             var (result, _) = Analyze(new InMemoryCameraManager { ImageBytes = Enumerable.Repeat((byte)210, 1280 * 960).ToArray() });
 
             Assert.Equal(QcResult.Failed, result.AutomaticQcResult);
+        }
+
+        [Fact]
+        public void BackgroundStatistics_StaysInTheCropAndGivesTheStandardDeviation()
+        {
+            // Original 20 x 20, crop its left half: rows alternate 100 and 110 inside the crop, 5000
+            // outside. The spot covers the sampled pixel of rows 8 and 9 up to the crop's right edge.
+            var pixels = Enumerable.Range(0, 400).Select(p => (ushort)(p % 20 >= 10 ? 5000 : p / 20 % 2 == 0 ? 100 : 110)).ToArray();
+
+            var result = new BackgroundStatisticsService(NullLogger<BackgroundStatisticsService>.Instance).Calculate(new BackgroundStatisticsService.BackgroundStatisticsParameter
+            {
+                CroppedSize = new RectangleF(0, 0, 10, 20), OriginalPixels = pixels, OriginalWidth = 20, ScalingFactor = 1,
+                Spots = new List<AnalysisResultSpot> { new AnalysisResultSpot { X = 9, Y = 9, Size = 2 } },
+            });
+
+            Assert.Equal(110, result.BackgroundMax);
+            Assert.Equal(Math.Sqrt(8 * 25 / 7d), result.BackgroundStandardDeviation, 6);
+        }
+
+        [Fact]
+        public void LockBitmap_SetsTheGrayOfA24BitPixel()
+        {
+            using (var bitmap = new Bitmap(4, 1, PixelFormat.Format24bppRgb))
+            {
+                var locked = new LockBitmap(bitmap);
+                locked.LockBits();
+
+                locked.SetPixel8BitGray(1, 0, 200);
+
+                Assert.Equal(200, locked.GetPixel8BitGray(1, 0));
+                Assert.Equal(0, locked.GetPixel8BitGray(0, 0));
+            }
+        }
+
+        [Fact]
+        public async Task FindDefinition_AfterAFailedLoad_LoadsAgain()
+        {
+            var definitions = new FailingOnceDefinitions();
+            await Assert.ThrowsAsync<IOException>(() => definitions.FindDefinition("02"));
+
+            var second = definitions.FindDefinition("02");
+
+            Assert.Same(second, await Task.WhenAny(second, Task.Delay(10000)));
+            Assert.StartsWith("02", (await second).Name);
+        }
+
+        [Fact]
+        public void ValidateBarcode_EmptyOrShort_GivesTheLengthError()
+        {
+            var service = new BarcodeService(NullLogger<BarcodeService>.Instance);
+
+            Assert.Equal(new[] { AnalysisError.NoBarcodeDetected }, service.ValidateBarcode(null, null, true));
+            Assert.Equal(new[] { AnalysisError.BarcodeTooShort }, service.ValidateBarcode("02SMP001", null, true));
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace Garsania.Analysis.Calibration.Edges
         {
             if (originalImage.Channels() > 1)
             {
-                Cv2.CvtColor(originalImage, originalImage, ColorConversionCodes.RGB2GRAY);
+                Cv2.CvtColor(originalImage, originalImage, ColorConversionCodes.BGR2GRAY);
             }
 
             var clone = new Mat();
@@ -109,10 +109,11 @@ namespace Garsania.Analysis.Calibration.Edges
                 // The histogram covers only the upper half of the intensity range, 127 to 256.
                 Cv2.CalcHist(new[] { clone }, new[] { 0 }, null, hist, 1, new[] { 256 }, new[] { new Rangef(127, 256) });
                 Cv2.MinMaxLoc(hist, out var _, out var _, out var _, out var maxVal);
-                // The threshold is set 20 below the histogram bin with the highest count.
-                // MinMaxLoc returns that location as a point, and for a 256x1 histogram its Y is
-                // the bin index. For example, peak bin 60 gives threshold 40.
-                Cv2.Threshold(clone, clone, (maxVal.Y - 20) % 256, 256, ThresholdTypes.Binary);
+                // The threshold is set 20 below the intensity of the histogram bin with the highest
+                // count. MinMaxLoc returns that location as a point, and for a 256x1 histogram its Y
+                // is the bin index; the 256 bins share the intensities 127 to 256, so bin b starts at
+                // 127 + b * 129 / 256. For example, peak bin 164 (intensity 209.6) gives threshold 189.6.
+                Cv2.Threshold(clone, clone, (127 + maxVal.Y * 129 / 256.0 - 20) % 256, 256, ThresholdTypes.Binary);
 
                 using (var kernel = Mat.Ones(kernelSize, kernelSize, MatType.CV_8UC1))
                 {
@@ -196,9 +197,11 @@ namespace Garsania.Analysis.Calibration.Edges
         {
             // This is a view into originalImage without a copy, so the mean covers only the box's
             // pixels.
-            var masked = new Mat(originalImage, boundingBox);
-            var mean = Cv2.Mean(masked);
-            return 255 - mean.Val0;
+            using (var masked = new Mat(originalImage, boundingBox))
+            {
+                var mean = Cv2.Mean(masked);
+                return 255 - mean.Val0;
+            }
         }
 
         /// <summary>
