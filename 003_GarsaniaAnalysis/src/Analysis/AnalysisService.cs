@@ -219,8 +219,14 @@ namespace Garsania.Analysis.Analysis
                 return;
             }
 
-            // The first two characters select the chip version, so a non-blank string shorter than
-            // 2 throws here.
+            // The first two characters select the chip version, so a shorter string is refused.
+            if (result.CalibrationString.Length < 2)
+            {
+                _logger.LogWarning("Calibration string is too short.");
+                result.Errors.Add(AnalysisError.CalibrationStringInvalidLength);
+                return;
+            }
+
             var chipVersion = result.CalibrationString.Substring(0, 2);
             definition = definition ?? await _definitions.FindDefinition(chipVersion);
             if (definition == null)
