@@ -110,6 +110,13 @@ namespace Garsania.Ui
 
             _analyzeBackgroundWorker.RunWorkerCompleted += (o, args) =>
             {
+                if (args.Error != null)
+                {
+                    _logger.Error(args.Error, "Analysis failed: " + args.Error.Message);
+                    AnalysisComplete();
+                    return;
+                }
+
                 // measurement needs to be saved again. otherwise the extracted values will be empty
                 _measurementStorage.Save(_appManager.Measurement);
                 // The measurement is saved first and then copied into the index, so the overview
@@ -805,7 +812,7 @@ namespace Garsania.Ui
             {
                 // export spot data
                 var measurementIds = GetSelectedMeasurementIds().ToList();
-                if (!measurementIds.Any())
+                if (!measurementIds.Any() && _appManager.Measurement != null)
                 {
                     measurementIds.Add(_appManager.Measurement.UID);
                 }
