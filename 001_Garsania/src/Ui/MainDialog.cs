@@ -498,15 +498,16 @@ namespace Garsania.Ui
                     {
                         try
                         {
-                            // Invoke blocks until the text box is updated, so the entries are
-                            // already shown when the buffer is cleared below. Errors from Invoke,
-                            // such as when no window handle is available, are swallowed and the
-                            // loop carries on.
+                            // Invoke blocks until the text box is updated, so the copied entries
+                            // are already shown when they are removed below; entries logged
+                            // meanwhile stay for the next pass. Errors from Invoke, such as when
+                            // no window handle is available, are swallowed and the loop carries on.
+                            var logs = memoryLogger.Logs.ToList();
                             Invoke(new MethodInvoker(() =>
                             {
                                 try
                                 {
-                                    textBoxErrors.Text += Environment.NewLine + memoryLogger.Logs.Aggregate((seed, val) => seed + Environment.NewLine + val);
+                                    textBoxErrors.Text += Environment.NewLine + logs.Aggregate((seed, val) => seed + Environment.NewLine + val);
                                     // The trim drops the leading newline that the first append
                                     // would otherwise leave at the top.
                                     textBoxErrors.Text = textBoxErrors.Text.Trim();
@@ -518,7 +519,10 @@ namespace Garsania.Ui
                                     // can't do much
                                 }
                             }));
-                            memoryLogger.Logs.Clear();
+                            for (var i = 0; i < logs.Count; i++)
+                            {
+                                memoryLogger.Logs.RemoveAt(0);
+                            }
                         }
                         catch
                         {
@@ -1012,8 +1016,14 @@ namespace Garsania.Ui
         {
             // The dialog is modal, and the measurement is saved after it closes whatever the user
             // did in it. While it is open, messages are still processed, so background worker
-            // events can run.
+            // events can run. If the analysis still runs when it closes, the worker's completion
+            // saves and indexes the measurement instead.
             new SampleInfoForm(_appManager.Measurement, Program.AppSettings, showWhileMeasuring).ShowDialog();
+            if (showWhileMeasuring && _analyzeBackgroundWorker.IsBusy)
+            {
+                return;
+            }
+
             _measurementStorage.Save(_appManager.Measurement);
             _indexStorage.SynchronizeAndSaveIndex(_appManager.Index, _appManager.Measurement);
             UpdateOverviewGrids();
