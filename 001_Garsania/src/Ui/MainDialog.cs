@@ -809,7 +809,10 @@ namespace Garsania.Ui
             if (e.Control && e.Shift && e.KeyCode == Keys.C)
             {
                 // show calibration dialog
-                new CalibrationForm(Program.AppSettings).ShowDialog();
+                using (var form = new CalibrationForm(Program.AppSettings))
+                {
+                    form.ShowDialog();
+                }
                 return;
             }
             else if (e.Control && e.Shift && e.KeyCode == Keys.S)
@@ -1018,7 +1021,10 @@ namespace Garsania.Ui
             // did in it. While it is open, messages are still processed, so background worker
             // events can run. If the analysis still runs when it closes, the worker's completion
             // saves and indexes the measurement instead.
-            new SampleInfoForm(_appManager.Measurement, Program.AppSettings, showWhileMeasuring).ShowDialog();
+            using (var form = new SampleInfoForm(_appManager.Measurement, Program.AppSettings, showWhileMeasuring))
+            {
+                form.ShowDialog();
+            }
             if (showWhileMeasuring && _analyzeBackgroundWorker.IsBusy)
             {
                 return;
@@ -1210,8 +1216,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnExportSettings_Click(object sender, EventArgs e)
         {
-            var o = new ExportSettingsForm(_appManager.Measurement);
-            o.ShowDialog();
+            using (var o = new ExportSettingsForm(_appManager.Measurement))
+            {
+                o.ShowDialog();
+            }
         }
         /// <summary>
         /// Display settings for GUI elements.
@@ -1220,7 +1228,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnDisplaySettings_Click(object sender, EventArgs e)
         {
-            new DisplaySettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new DisplaySettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
             UpdateGuiVisibility();
             UpdateReport();
             UpdateDetailsGrid();
@@ -1233,8 +1244,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnCameraSetttings_Click(object sender, EventArgs e)
         {
-            var form = new CameraSettingsForm(Program.AppSettings);
-            form.ShowDialog();
+            using (var form = new CameraSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Show the report settings dialog.
@@ -1243,7 +1256,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnReportSettings_Click(object sender, EventArgs e)
         {
-            new ReportSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ReportSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
             UpdateReport();
             UpdateDetailsGrid();
         }
@@ -1254,7 +1270,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnImportSettings_Click(object sender, EventArgs e)
         {
-            new ImportSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ImportSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Show the Allergenius API settings dialog
@@ -1263,7 +1282,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnApiSettings_Click(object sender, EventArgs e)
         {
-            new ApiSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ApiSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Toggle a menu checkbox and save the export settings.
@@ -1652,7 +1674,10 @@ namespace Garsania.Ui
                 return;
             }
 
-            new AllergeniusForm(Program.AppSettings, measurement, _reportStorage).ShowDialog();
+            using (var form = new AllergeniusForm(Program.AppSettings, measurement, _reportStorage))
+            {
+                form.ShowDialog();
+            }
             // The measurement and index are saved after the dialog closes, even if nothing was
             // fetched.
             _measurementStorage.Save(measurement);
