@@ -114,7 +114,7 @@ namespace Garsania.Reporting
             {
                 // The footer is written to a temporary .html file because the PDF service takes
                 // the footer as a file path.
-                footerFilePath = Path.GetTempFileName() + ".html";
+                footerFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".html");
                 File.WriteAllText(footerFilePath, footerHtml);
             }
 
@@ -134,53 +134,58 @@ namespace Garsania.Reporting
                 }
             }
 
-            // Up to three attempts are made; attempt n replaces every empty spacer div with
-            // (n-1)*3 line breaks, so attempt 1 removes spacers, attempt 2 inserts 3 breaks and
-            // attempt 3 inserts 6. Only the last failure is rethrown.
-            for (int counter = 0, loopAmount = 3; (++counter <= loopAmount);)
-            {
-                // Starts from the unmodified HTML each time so spacer padding does not accumulate
-                // across attempts.
-                var htmlToExport = html;
-                try
-                {
-                    var addSpaceBlock = string.Concat(Enumerable.Repeat("<br />", (counter - 1) * 3));
-                    htmlToExport = htmlToExport.Replace("<div class=\"spacer\"></div>", addSpaceBlock);
-
-                    // When no target path is given, the path returned by the PDF service becomes
-                    // the target and is returned to the caller.
-                    if (string.IsNullOrWhiteSpace(targetFilePath))
-                    {
-                        targetFilePath = new PdfGeneratorService(_appSettings).RenderHtmlToPdf(pdfOptions, htmlToExport, footerFilePath);
-                    }
-                    else
-                    {
-                        new PdfGeneratorService(_appSettings).RenderHtmlToPdf(pdfOptions, htmlToExport, footerFilePath, targetFilePath);
-                    }
-
-                    break;
-                }
-                catch (Exception ex)
-                {
-                    _logger.Trace("Unable to create PDF", ex);
-
-                    if (counter == loopAmount)
-                    {
-                        throw;
-                    }
-                }
-            }
-
-            // The temporary footer file is removed on success only; if the final attempt throws,
-            // it is left behind. Delete errors are ignored.
             try
             {
-                if (!string.IsNullOrEmpty(footerFilePath))
+                // Up to three attempts are made; attempt n replaces every empty spacer div with
+                // (n-1)*3 line breaks, so attempt 1 removes spacers, attempt 2 inserts 3 breaks and
+                // attempt 3 inserts 6. Only the last failure is rethrown.
+                for (int counter = 0, loopAmount = 3; (++counter <= loopAmount);)
                 {
-                    File.Delete(footerFilePath);
+                    // Starts from the unmodified HTML each time so spacer padding does not accumulate
+                    // across attempts.
+                    var htmlToExport = html;
+                    try
+                    {
+                        var addSpaceBlock = string.Concat(Enumerable.Repeat("<br />", (counter - 1) * 3));
+                        htmlToExport = htmlToExport.Replace("<div class=\"spacer\"></div>", addSpaceBlock);
+
+                        // When no target path is given, the path returned by the PDF service becomes
+                        // the target and is returned to the caller.
+                        if (string.IsNullOrWhiteSpace(targetFilePath))
+                        {
+                            targetFilePath = new PdfGeneratorService(_appSettings).RenderHtmlToPdf(pdfOptions, htmlToExport, footerFilePath);
+                        }
+                        else
+                        {
+                            new PdfGeneratorService(_appSettings).RenderHtmlToPdf(pdfOptions, htmlToExport, footerFilePath, targetFilePath);
+                        }
+
+                        break;
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.Trace("Unable to create PDF", ex);
+
+                        if (counter == loopAmount)
+                        {
+                            throw;
+                        }
+                    }
                 }
             }
-            catch { }
+            finally
+            {
+                // The temporary footer file is removed whether or not the PDF was made. Delete
+                // errors are ignored.
+                try
+                {
+                    if (!string.IsNullOrEmpty(footerFilePath))
+                    {
+                        File.Delete(footerFilePath);
+                    }
+                }
+                catch { }
+            }
 
             return targetFilePath;
         }
