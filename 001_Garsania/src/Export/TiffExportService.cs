@@ -128,14 +128,16 @@ namespace Garsania.Export
                         }
                         return createdFiles;
                     }
-
-                    // The temp PDF is removed best-effort; a failed delete must not count against
-                    // the export.
-                    try
+                    finally
                     {
-                        File.Delete(pdfPath);
+                        // The temp PDF is removed best-effort, also when the conversion fails; a
+                        // failed delete must not count against the export.
+                        try
+                        {
+                            File.Delete(pdfPath);
+                        }
+                        catch { }
                     }
-                    catch { }
 
                     createdFiles++;
                 }
