@@ -52,9 +52,9 @@ namespace Garsania.Export
             measurementIds = measurementIds ?? Enumerable.Empty<int>();
             foreach (var id in measurementIds)
             {
-                var measurement = _measurementStorageService.LoadById(id);
                 try
                 {
+                    var measurement = _measurementStorageService.LoadById(id);
                     if (measurement.Approved)
                     {
                         // Same name template as the TIFF export; an existing file of the same name
