@@ -23,9 +23,9 @@ namespace Garsania.Export
 
         public string ExportDiagnosisPack(IEnumerable<int> measurementIds)
         {
-            // The name uses local time to the second, so two packs in one second share a path;
-            // ZipFile then fails because the file exists.
-            var targetFilePath = Path.Combine(_settings.ExportDirectoryPath, DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss_'diagnosis-pack.zip'"));
+            // The name uses local time to the millisecond, so two packs in one second get paths
+            // of their own.
+            var targetFilePath = Path.Combine(_settings.ExportDirectoryPath, DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss-fff_'diagnosis-pack.zip'"));
 
             ExportDiagnosisPack(measurementIds, targetFilePath);
 
