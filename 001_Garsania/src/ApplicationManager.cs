@@ -369,6 +369,10 @@ namespace Garsania
             foreach (var info in Index.Measurements)
             {
                 var measurement = storage.LoadById(info.Id);
+                if (measurement == null)
+                {
+                    continue;
+                }
 
                 measurement.selected = false;
                 measurement.Approved = false;
