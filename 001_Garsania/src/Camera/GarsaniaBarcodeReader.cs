@@ -73,9 +73,11 @@ namespace Garsania.Camera
                     // decoding.
                     try
                     {
-                        var bitmap = image.Pixels.ConvertToBitmap(width, height);
-                        // One file per exposure, overwritten on each read.
-                        bitmap.Save(Path.Combine(pathForImage, $"last_barcode_exp{usExposure}.bmp"), ImageFormat.Bmp);
+                        using (var bitmap = image.Pixels.ConvertToBitmap(width, height))
+                        {
+                            // One file per exposure, overwritten on each read.
+                            bitmap.Save(Path.Combine(pathForImage, $"last_barcode_exp{usExposure}.bmp"), ImageFormat.Bmp);
+                        }
                     }
                     catch (Exception exc)
                     {
