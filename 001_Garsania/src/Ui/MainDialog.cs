@@ -110,6 +110,13 @@ namespace Garsania.Ui
 
             _analyzeBackgroundWorker.RunWorkerCompleted += (o, args) =>
             {
+                if (args.Error != null)
+                {
+                    _logger.Error(args.Error, "Analysis failed: " + args.Error.Message);
+                    AnalysisComplete();
+                    return;
+                }
+
                 // measurement needs to be saved again. otherwise the extracted values will be empty
                 _measurementStorage.Save(_appManager.Measurement);
                 // The measurement is saved first and then copied into the index, so the overview
@@ -491,15 +498,16 @@ namespace Garsania.Ui
                     {
                         try
                         {
-                            // Invoke blocks until the text box is updated, so the entries are
-                            // already shown when the buffer is cleared below. Errors from Invoke,
-                            // such as when no window handle is available, are swallowed and the
-                            // loop carries on.
+                            // Invoke blocks until the text box is updated, so the copied entries
+                            // are already shown when they are removed below; entries logged
+                            // meanwhile stay for the next pass. Errors from Invoke, such as when
+                            // no window handle is available, are swallowed and the loop carries on.
+                            var logs = memoryLogger.Logs.ToList();
                             Invoke(new MethodInvoker(() =>
                             {
                                 try
                                 {
-                                    textBoxErrors.Text += Environment.NewLine + memoryLogger.Logs.Aggregate((seed, val) => seed + Environment.NewLine + val);
+                                    textBoxErrors.Text += Environment.NewLine + logs.Aggregate((seed, val) => seed + Environment.NewLine + val);
                                     // The trim drops the leading newline that the first append
                                     // would otherwise leave at the top.
                                     textBoxErrors.Text = textBoxErrors.Text.Trim();
@@ -511,7 +519,10 @@ namespace Garsania.Ui
                                     // can't do much
                                 }
                             }));
-                            memoryLogger.Logs.Clear();
+                            for (var i = 0; i < logs.Count; i++)
+                            {
+                                memoryLogger.Logs.RemoveAt(0);
+                            }
                         }
                         catch
                         {
@@ -802,14 +813,17 @@ namespace Garsania.Ui
             if (e.Control && e.Shift && e.KeyCode == Keys.C)
             {
                 // show calibration dialog
-                new CalibrationForm(Program.AppSettings).ShowDialog();
+                using (var form = new CalibrationForm(Program.AppSettings))
+                {
+                    form.ShowDialog();
+                }
                 return;
             }
             else if (e.Control && e.Shift && e.KeyCode == Keys.S)
             {
                 // export spot data
                 var measurementIds = GetSelectedMeasurementIds().ToList();
-                if (!measurementIds.Any())
+                if (!measurementIds.Any() && _appManager.Measurement != null)
                 {
                     measurementIds.Add(_appManager.Measurement.UID);
                 }
@@ -1009,8 +1023,17 @@ namespace Garsania.Ui
         {
             // The dialog is modal, and the measurement is saved after it closes whatever the user
             // did in it. While it is open, messages are still processed, so background worker
-            // events can run.
-            new SampleInfoForm(_appManager.Measurement, Program.AppSettings, showWhileMeasuring).ShowDialog();
+            // events can run. If the analysis still runs when it closes, the worker's completion
+            // saves and indexes the measurement instead.
+            using (var form = new SampleInfoForm(_appManager.Measurement, Program.AppSettings, showWhileMeasuring))
+            {
+                form.ShowDialog();
+            }
+            if (showWhileMeasuring && _analyzeBackgroundWorker.IsBusy)
+            {
+                return;
+            }
+
             _measurementStorage.Save(_appManager.Measurement);
             _indexStorage.SynchronizeAndSaveIndex(_appManager.Index, _appManager.Measurement);
             UpdateOverviewGrids();
@@ -1197,8 +1220,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnExportSettings_Click(object sender, EventArgs e)
         {
-            var o = new ExportSettingsForm(_appManager.Measurement);
-            o.ShowDialog();
+            using (var o = new ExportSettingsForm(_appManager.Measurement))
+            {
+                o.ShowDialog();
+            }
         }
         /// <summary>
         /// Display settings for GUI elements.
@@ -1207,7 +1232,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnDisplaySettings_Click(object sender, EventArgs e)
         {
-            new DisplaySettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new DisplaySettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
             UpdateGuiVisibility();
             UpdateReport();
             UpdateDetailsGrid();
@@ -1220,8 +1248,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnCameraSetttings_Click(object sender, EventArgs e)
         {
-            var form = new CameraSettingsForm(Program.AppSettings);
-            form.ShowDialog();
+            using (var form = new CameraSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Show the report settings dialog.
@@ -1230,7 +1260,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnReportSettings_Click(object sender, EventArgs e)
         {
-            new ReportSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ReportSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
             UpdateReport();
             UpdateDetailsGrid();
         }
@@ -1241,7 +1274,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnImportSettings_Click(object sender, EventArgs e)
         {
-            new ImportSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ImportSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Show the Allergenius API settings dialog
@@ -1250,7 +1286,10 @@ namespace Garsania.Ui
         /// <param name="e">Event arguments</param>
         private void btnApiSettings_Click(object sender, EventArgs e)
         {
-            new ApiSettingsForm(Program.AppSettings).ShowDialog();
+            using (var form = new ApiSettingsForm(Program.AppSettings))
+            {
+                form.ShowDialog();
+            }
         }
         /// <summary>
         /// Toggle a menu checkbox and save the export settings.
@@ -1643,7 +1682,10 @@ namespace Garsania.Ui
                 return;
             }
 
-            new AllergeniusForm(Program.AppSettings, measurement, _reportStorage).ShowDialog();
+            using (var form = new AllergeniusForm(Program.AppSettings, measurement, _reportStorage))
+            {
+                form.ShowDialog();
+            }
             // The measurement and index are saved after the dialog closes, even if nothing was
             // fetched.
             _measurementStorage.Save(measurement);
