@@ -96,7 +96,10 @@ namespace Garsania
                         case ValidCalibrationBarcodeService.ResultTypes.Valid:
                             if (showImageXplorerTestMessageBox && MessageBox.Show("Barcode indicates an ImageXplorer Test Array. Do you want to proceed with an ImageXplorer Test?", string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
-                                new CalibrationForm(Program.AppSettings).ShowDialog();
+                                using (var form = new CalibrationForm(Program.AppSettings))
+                                {
+                                    form.ShowDialog();
+                                }
                                 // Returning false after the test dialog means no measurement is
                                 // created for this barcode.
                                 return false;
@@ -224,7 +227,7 @@ namespace Garsania
             // QC not OK && QC not overridden
             if (!(Measurement.QCResult ?? string.Empty).Equals("OK", StringComparison.InvariantCultureIgnoreCase))
             {
-                var window = new IgnoreBackErrorMessageBox("Measurement QC was not OK. Please note that a failed QC will be recorded on the report." + Environment.NewLine + Environment.NewLine + "Do you want to ignore this issue and approve the measurement regardless?");
+                using var window = new IgnoreBackErrorMessageBox("Measurement QC was not OK. Please note that a failed QC will be recorded on the report." + Environment.NewLine + Environment.NewLine + "Do you want to ignore this issue and approve the measurement regardless?");
                 window.ShowDialog();
 
                 if (window.Result == IgnoreBackErrorMessageBox.ResultTypes.Back)
@@ -242,7 +245,7 @@ namespace Garsania
 
             if (doubtfulSpots.Any())
             {
-                var window = new IgnoreBackErrorMessageBox("Quality of " + (doubtfulSpots.Count == 1 ? "1 result" : $"{doubtfulSpots.Count} results") + " doubtful. Please double-check the \"orange\" spots." + Environment.NewLine + Environment.NewLine + "Do you want to ignore this issue and approve the measurement regardless?");
+                using var window = new IgnoreBackErrorMessageBox("Quality of " + (doubtfulSpots.Count == 1 ? "1 result" : $"{doubtfulSpots.Count} results") + " doubtful. Please double-check the \"orange\" spots." + Environment.NewLine + Environment.NewLine + "Do you want to ignore this issue and approve the measurement regardless?");
                 window.ShowDialog();
 
                 if (window.Result == IgnoreBackErrorMessageBox.ResultTypes.Back)

@@ -79,7 +79,7 @@ namespace Garsania
         /// </summary>
         public string RenderHtmlToPdf(PdfOptions options, string html, string footerPath)
         {
-            var tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+            var tempFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
             RenderHtmlToPdf(options, html, footerPath, tempFile);
             return tempFile;
         }
