@@ -1,15 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Garsania.Allergenius;
 using Garsania.Data;
+using Garsania.Settings;
 using GarsaniaImporter;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Garsania.Tests
 {
+	[Collection( "Program" )]
 	public class ImporterTests : IDisposable
 	{
 		private const string Key = "test-key";
@@ -90,17 +95,35 @@ namespace Garsania.Tests
 		[Fact]
 		public void LoadAllReadsMadxFilesOfMainProgram()
 		{
-			var storage = new Garsania.Storage.MeasurementStorageService( null );
-			storage.Save( Path.Combine( _dir, "0000000001.madx" ), NewMeasurement( "0233333331122099", true ) );
-			storage.Save( Path.Combine( _dir, "0000000002.madx" ), NewMeasurement( "02AB", false ) );
-			File.WriteAllText( Path.Combine( _dir, "MADIndex.madx" ), "old index" );
+			// A measured frame as the main program stores it, with what a request for interpretation
+			// leaves on it; held open for reading by another program while the importer loads.
+			Directory.CreateDirectory( _dir );
+			File.WriteAllText( Path.Combine( _dir, "settings.json" ), JsonConvert.SerializeObject( new { data_directory = _dir, use_hardcoded_camera_manager = true } ) );
+			Garsania.Program.AppSettings = new AppSettingsService( Path.Combine( _dir, "settings.json" ) ).LoadSettings();
+			Garsania.Program.AppSettings.LastAutoCalibrationUtc = DateTime.UtcNow;
+			var measured = FrameMeasurement.Measure().Measurement;
+			measured.ApprovalDate = DateTime.Now;
+			measured.Age = 38;
+			measured.AllergeniusGender = AllergeniusGender.Female;
+			measured.AllergeniusEnvironment = AllergeniusEnvironment.Pollen;
+			measured.AllergeniusSymptoms = new List<AllergeniusSymptom> { new AllergeniusSymptom { Name = AllergeniusSymptomName.Asthma, Value = new List<AllergeniusSymptomValue> { AllergeniusSymptomValue.Mild } } };
+			var storage = new Garsania.Storage.MeasurementStorageService( Garsania.Program.AppSettings );
+			var file = storage.Save( measured );
+			var db = Path.GetDirectoryName( file );
+			storage.Save( Path.Combine( db, "0000000002.madx" ), NewMeasurement( "02AB", false ) );
+			File.WriteAllText( Path.Combine( db, "MADIndex.madx" ), "old index" );
 
-			var measurements = new GarsaniaImporter.MeasurementStorageService().LoadAll( _dir );
+			using ( File.Open( file, FileMode.Open, FileAccess.Read, FileShare.Read ) )
+			{
+				var measurements = new GarsaniaImporter.MeasurementStorageService().LoadAll( db );
 
-			Assert.Equal( new[] { "02333333", "02AB" }, measurements.Select( x => x.Barcode ).OrderBy( x => x ) );
-			var approved = measurements.Single( x => x.Barcode == "02333333" );
-			Assert.True( approved.IsApproved );
-			Assert.Equal( 1234.5, approved.MeasurementResult.AnalysisDataSet.AnalyticData.Single().Value );
+				Assert.Equal( new[] { "02AB", "02SMP001" }, measurements.Select( x => x.Barcode ).OrderBy( x => x ) );
+				var approved = measurements.Single( x => x.Barcode == "02SMP001" );
+				Assert.True( approved.IsApproved );
+				Assert.Equal( measured.AnalysisDataSet.AnalyticData.Select( x => x.Value ), approved.MeasurementResult.AnalysisDataSet.AnalyticData.Select( x => x.Value ) );
+				Assert.Equal( measured.IgECalibrators, approved.MeasurementResult.IgECalibrators );
+				Assert.Equal( AllergeniusSymptomValue.Mild, approved.MeasurementResult.AllergeniusSymptoms.Single().Value.Single() );
+			}
 		}
 	}
 }
