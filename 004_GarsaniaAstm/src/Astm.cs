@@ -36,10 +36,10 @@ namespace Garsania.Astm
             var format = "yyyyMMddHHmmsszzz";
             // "zzz" gives "+01:00". The colon is removed to get the 5-character "+0100" that the
             // parser expects.
-            var formatted = date.ToString(format).Replace(":", "");
+            var formatted = date.ToString(format, CultureInfo.InvariantCulture).Replace(":", "");
             //If time == 00:00 return date only.
             if (date.Hour == 00 && date.Minute == 00)
-                return date.ToString("yyyyMMdd");
+                return date.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 
             return formatted;
         }
@@ -52,11 +52,11 @@ namespace Garsania.Astm
             // parsing. So "20240101120000-100" is read as UTC+01:00, not UTC-01:00.
             if (date.EndsWith("0-100"))
             {
-                date = date.Substring(0, date.Length - 5) + "+0100";
+                date = date.Substring(0, date.Length - 4) + "+0100";
             }
             else if (date.EndsWith("0-200"))
             {
-                date = date.Substring(0, date.Length - 5) + "+0200";
+                date = date.Substring(0, date.Length - 4) + "+0200";
             }
 
             // 19 characters is the full "yyyyMMddHHmmss" plus a 5-character offset such as
@@ -163,8 +163,8 @@ namespace Garsania.Astm
 
         /// <summary>
         /// The first parsed file becomes the master. Its header is kept and restamped with the
-        /// current time. Later files only add their patients, and their headers are dropped. If a
-        /// file parses to null, for example an empty file or one with no H line, the code throws.
+        /// current time. Later files only add their patients, and their headers are dropped. A file
+        /// that parses to null, such as an empty one, is skipped.
         /// </summary>
         public AstmDocument Aggregate()
         {
@@ -175,6 +175,8 @@ namespace Garsania.Astm
             foreach (var file in System.IO.Directory.GetFiles(_directory, "*.astm"))
             {
                 var document = parser.ParseFromFile(file);
+                if (document == null)
+                    continue;
 
                 if (master == null)
                 {

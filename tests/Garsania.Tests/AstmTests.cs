@@ -69,6 +69,20 @@ namespace Garsania.Tests
         }
 
         [Fact]
+        public void Aggregate_SkipsAnEmptyFileAndReadsAShortNegativeOffset()
+        {
+            var analyzed = new DateTime(2024, 3, 5, 14, 30, 0);
+            var dir = ExportToFolder(Measurement("0212345601012099", "Anna", analyzed));
+            var file = Path.Combine(dir, "export.astm");
+            File.WriteAllText(file, File.ReadAllText(file, Astm.Astm.Encoding).Replace(Astm.Astm.GetDate(analyzed), "20240305143000-100"), Astm.Astm.Encoding);
+            File.WriteAllText(Path.Combine(dir, "empty.astm"), "");
+
+            var order = new AstmAggregator(dir).Aggregate().Header.Patients.Single().Orders.Single();
+
+            Assert.Equal(new DateTimeOffset(2024, 3, 5, 14, 30, 0, TimeSpan.FromHours(1)).LocalDateTime, order.TestingDate);
+        }
+
+        [Fact]
         public void ParseFromFile_BrokenResultReportsFileAndLine()
         {
             var file = Path.Combine(ExportToFolder(Measurement("0212345601012099", "Anna", DateTime.Now)), "export.astm");
