@@ -94,8 +94,10 @@ namespace Garsania.Pylon
                     
                     try
                     {
-                        Bitmap bitmap = ImageConverter.ConvertToBitmap(pixels, settings.Width, settings.Height);
-                        bitmap.Save(file, ImageFormat.Bmp);
+                        using (Bitmap bitmap = ImageConverter.ConvertToBitmap(pixels, settings.Width, settings.Height))
+                        {
+                            bitmap.Save(file, ImageFormat.Bmp);
+                        }
                         alreadyStoredBitmap = true;
                     }
                     catch (Exception ex)
@@ -108,11 +110,9 @@ namespace Garsania.Pylon
                 
                 for (int i = 0; i < pixels.Length; i++)
                 {
-                    // Each term is (256 - p) * multiplier, so a black pixel contributes 256 * 32 =
-                    // 8192 with 8 images. The sum wraps silently in unchecked ushort arithmetic
-                    // when it passes 65535, e.g. all-black frames with 8 images give 65536, which
-                    // wraps to 0.
-                    accumulator[i] += (ushort) ((MaxNrImages - pixels[i]) * multiplier);
+                    // Each term is (255 - p) * multiplier, so a black pixel contributes 255 * 32 =
+                    // 8160 with 8 images, and the sum stays at most 255 * 256 = 65280.
+                    accumulator[i] += (ushort) ((byte.MaxValue - pixels[i]) * multiplier);
                 }
             });
             
@@ -132,8 +132,10 @@ namespace Garsania.Pylon
 
                     // Width comes first here to select the ushort overload, which scales values
                     // down to 8 bits.
-                    Bitmap bitmap = ImageConverter.ConvertToBitmap(settings.Width, settings.Height, accumulator);
-                    bitmap.Save(fileBmp, ImageFormat.Bmp);
+                    using (Bitmap bitmap = ImageConverter.ConvertToBitmap(settings.Width, settings.Height, accumulator))
+                    {
+                        bitmap.Save(fileBmp, ImageFormat.Bmp);
+                    }
                     
                     _logger.LogTrace($"Stored accumulated image to {fileBin} and {fileBmp}.");
                 }

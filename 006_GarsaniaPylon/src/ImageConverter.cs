@@ -33,6 +33,8 @@ namespace Garsania.Pylon
             }
             else
             {
+                bitmap.UnlockBits(bmd);
+                bitmap.Dispose();
                 throw new Exception("The specified image width would result in a skewed image. Image width should be devisible by 4.");
             }
 

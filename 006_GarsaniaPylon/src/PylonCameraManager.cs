@@ -262,8 +262,8 @@ namespace Garsania.Pylon
             byte[] buffer = null;
             try
             {
-                // The configuration handler is added on every call and never removed, so it stays
-                // subscribed to each later open of the same camera object.
+                // The configuration handler is added for this open only and removed again in the
+                // finally block.
                 _camera.CameraOpened += Configuration.AcquireSingleFrame;
                 _camera.Open();
 
@@ -292,6 +292,7 @@ namespace Garsania.Pylon
                 // _camera to be set, which requires a prior successful Init.
                 TurnOffLight();
                 _camera.Close();
+                _camera.CameraOpened -= Configuration.AcquireSingleFrame;
             }
             _logger.LogTrace($"'AcquireSingle' took {sw.ElapsedMilliseconds}ms.");
             return buffer;
@@ -368,6 +369,7 @@ namespace Garsania.Pylon
             {
                 TurnOffLight();
                 _camera.Close();
+                _camera.CameraOpened -= Configuration.AcquireContinuous;
             }
             _logger.LogTrace($"'AcquireContinuous' took {sw.ElapsedMilliseconds}ms.");
         }
@@ -381,10 +383,8 @@ namespace Garsania.Pylon
             try
             {
                 var path = _settings.StoreRawImagesPath ?? "";
-                // The hh format gives a 12-hour clock, so a morning and an afternoon capture can
-                // only be told apart by the rest of the name; exposure is empty when auto exposure
-                // was used.
-                path = Path.Combine(path, $"raw_{DateTime.UtcNow.ToString("yyyy-MM-dd_hh-mm-ss_fff", CultureInfo.InvariantCulture)}_{source}_{nImages}_{offsetX}x{offsetY}_{width}x{height}_{usExposure}.bin");
+                // Exposure is empty when auto exposure was used.
+                path = Path.Combine(path, $"raw_{DateTime.UtcNow.ToString("yyyy-MM-dd_HH-mm-ss_fff", CultureInfo.InvariantCulture)}_{source}_{nImages}_{offsetX}x{offsetY}_{width}x{height}_{usExposure}.bin");
                 File.WriteAllBytes(path, buffer);
             }
             catch (Exception ex)

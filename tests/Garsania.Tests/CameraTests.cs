@@ -66,6 +66,18 @@ namespace Garsania.Tests
         }
 
         [Fact]
+        public void Accumulation_GivesBlackPixelsTheHighestValue()
+        {
+            var frame = Enumerable.Repeat((byte)210, 1280 * 960).ToArray();
+            frame[0] = 0;
+
+            var pixels = new AccumulatedImageReader(NullLogger<AccumulatedImageReader>.Instance, new InMemoryCameraManager { ImageBytes = frame })
+                .ReadImage(new AccumulatedImageReaderSettings { Width = 2, Height = 1, Exposure = 1500, NumberOfImages = 256 }).AccumulatedPixels;
+
+            Assert.Equal(new[] { 255 * 256, 45 * 256 }, pixels.Select(x => (int)x));
+        }
+
+        [Fact]
         public async Task FindDefinition_FindsTheSampleArraysDefinition()
         {
             var definition = await new Definitions().FindDefinition("02");
