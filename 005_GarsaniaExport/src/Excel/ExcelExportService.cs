@@ -35,8 +35,10 @@ namespace Garsania.Export.Excel
             var retVal = ExportToExcelInternal(measurements, out var package);
 
             // save and close file
-            package.SaveAs(new FileInfo(targetFilePath));
-            package.Dispose();
+            using (package)
+            {
+                package.SaveAs(new FileInfo(targetFilePath));
+            }
 
             // Always 0, since the internal counter is never incremented.
             return retVal;
