@@ -50,11 +50,11 @@ namespace Garsania.Astm
 
             // Some writers emit a negative offset as "-100"; it is turned into "+0100" before
             // parsing. So "20240101120000-100" is read as UTC+01:00, not UTC-01:00.
-            if (date.EndsWith("0-100"))
+            if (date.EndsWith("-100"))
             {
                 date = date.Substring(0, date.Length - 4) + "+0100";
             }
-            else if (date.EndsWith("0-200"))
+            else if (date.EndsWith("-200"))
             {
                 date = date.Substring(0, date.Length - 4) + "+0200";
             }
