@@ -1,3 +1,4 @@
+using Garsania.Storage;
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -11,7 +12,7 @@ namespace GarsaniaImporter
 		{
 			try
 			{
-				using ( FileStream fs = File.Open( filePath, FileMode.Open ) )
+				using ( FileStream fs = File.OpenRead( filePath ) )
 				{
 					return ReadFromStream( fs );
 				}
@@ -25,7 +26,7 @@ namespace GarsaniaImporter
 
 		private T ReadFromStream( Stream stream )
 		{
-			var binaryFormatter = new BinaryFormatter();
+			var binaryFormatter = new BinaryFormatter { Binder = new MeasurementSerializationBinder() };
 			return ( T ) binaryFormatter.Deserialize( stream );
 		}
 	}

@@ -30,7 +30,7 @@ namespace Garsania.Storage
         {
             try
             {
-                using (var stream = File.Open(filePath, FileMode.Open))
+                using (var stream = File.OpenRead(filePath))
                 {
                     var read = ReadFromStream(stream);
                     return read;
