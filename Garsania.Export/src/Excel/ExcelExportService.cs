@@ -129,21 +129,20 @@ namespace Garsania.Export.Excel
                 range.Style.Font.Bold = true;
 
             // export measurement
-            var rowCounter = 2;
+            var columnCounter = 2;
             foreach (var measurement in measurementList)
             {
-                // Column index per measurement, despite the variable name.
-                worksheet.Column(rowCounter).Width = 15;
-                worksheet.Cells[1, rowCounter].Value =
+                worksheet.Column(columnCounter).Width = 15;
+                worksheet.Cells[1, columnCounter].Value =
                     (measurement.Barcode ?? "").Length <= 8 ? measurement.Barcode ?? "" : (measurement.Barcode ?? "").Substring(0, 8);
-                worksheet.Cells[2, rowCounter].Value = measurement.SampleCode;
-                worksheet.Cells[3, rowCounter].Value = measurement.PatientName;
-                worksheet.Cells[4, rowCounter].Value = measurement.PatientDateOfBirth?.ToShortDateString() ?? "";
-                worksheet.Cells[5, rowCounter].Value = "";
-                worksheet.Cells[6, rowCounter].IsRichText = true;
+                worksheet.Cells[2, columnCounter].Value = measurement.SampleCode;
+                worksheet.Cells[3, columnCounter].Value = measurement.PatientName;
+                worksheet.Cells[4, columnCounter].Value = measurement.PatientDateOfBirth?.ToShortDateString() ?? "";
+                worksheet.Cells[5, columnCounter].Value = "";
+                worksheet.Cells[6, columnCounter].IsRichText = true;
                 // Writes the unit as rich text with a subscript A.
-                SetKualText(worksheet.Cells[6, rowCounter].RichText);
-                using (var range = worksheet.Cells[1, rowCounter, 6, rowCounter])
+                SetKualText(worksheet.Cells[6, columnCounter].RichText);
+                using (var range = worksheet.Cells[1, columnCounter, 6, columnCounter])
                     range.Style.HorizontalAlignment = ExcelHorizontalAlignment.Center;
 
                 // Restarts at row 7 so values match the labels written above.
@@ -155,8 +154,8 @@ namespace Garsania.Export.Excel
                     var allergen = (measurement.Allergens ?? Enumerable.Empty<IExportableAllergen>()).FirstOrDefault(x =>
                         name.Equals(x.FeatureName, StringComparison.OrdinalIgnoreCase));
 
-                    worksheet.Cells[orderedAllergenRowCounter, rowCounter].Value = GetValueWithSign(allergen);
-                    worksheet.Cells[orderedAllergenRowCounter++, rowCounter].Style.Numberformat.Format = "0.00";
+                    worksheet.Cells[orderedAllergenRowCounter, columnCounter].Value = GetValueWithSign(allergen);
+                    worksheet.Cells[orderedAllergenRowCounter++, columnCounter].Style.Numberformat.Format = "0.00";
                 }
 
                 if (orderedIgeList.Any())
@@ -168,8 +167,8 @@ namespace Garsania.Export.Excel
                         var allergen = (measurement.IgeValues ?? Enumerable.Empty<IExportableAllergen>()).FirstOrDefault(x =>
                             name.Equals(x.FeatureName, StringComparison.OrdinalIgnoreCase));
 
-                        worksheet.Cells[orderedAllergenRowCounter, rowCounter].Value = GetValueWithSign(allergen);
-                        worksheet.Cells[orderedAllergenRowCounter++, rowCounter].Style.Numberformat.Format = "0.00";
+                        worksheet.Cells[orderedAllergenRowCounter, columnCounter].Value = GetValueWithSign(allergen);
+                        worksheet.Cells[orderedAllergenRowCounter++, columnCounter].Style.Numberformat.Format = "0.00";
                     }
                 }
 
@@ -180,11 +179,11 @@ namespace Garsania.Export.Excel
                     // measurement without guide dots shows 0, e.g. 0.4 and 0.7 give 0.55.
                     var avg = Math.Round(guideDots.Any() ? guideDots.Average(x => x.CalibratedValue) : 0, 2);
 
-                    worksheet.Cells[orderedAllergenRowCounter, rowCounter].Value = avg;
-                    worksheet.Cells[orderedAllergenRowCounter, rowCounter].Style.Numberformat.Format = "0.00";
+                    worksheet.Cells[orderedAllergenRowCounter, columnCounter].Value = avg;
+                    worksheet.Cells[orderedAllergenRowCounter, columnCounter].Style.Numberformat.Format = "0.00";
                 }
 
-                rowCounter++;
+                columnCounter++;
             }
 
             return counter;
