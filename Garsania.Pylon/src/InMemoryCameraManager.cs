@@ -88,7 +88,7 @@ namespace Garsania.Pylon
 
         public int XResolution => 1280;
         public int YResolution => 960;
-        public int Dpi => 565;
+        public int Dpi => PylonCameraManager.DpiForLowResolution;
 
         public IDisposable Open() => null;
 
