@@ -61,14 +61,12 @@ namespace Garsania.Pylon
             if (Depth == 24)
             {
                 // For 24-bit, the first byte of the pixel is returned as the gray value.
-                byte r = Pixels[i];
-                return r;
+                return Pixels[i];
             }
 
             if (Depth == 8)
             {
-                byte gray = Pixels[i];
-                return gray;
+                return Pixels[i];
             }
 
             return clr.R;
