@@ -26,9 +26,8 @@ namespace Garsania.Pylon
             if (Padding == 0)
             {
                 //We can do straight copy of the source to destination
-                IntPtr ptr = bmd.Scan0;
                 // Copies pixels.Length bytes, which must not exceed Stride * height.
-                Marshal.Copy(pixels, 0, ptr, pixels.Length);
+                Marshal.Copy(pixels, 0, bmd.Scan0, pixels.Length);
                 bitmap.UnlockBits(bmd);
             }
             else
