@@ -164,12 +164,11 @@ namespace GarsaniaImporter
 
 		private HttpClient BuildClient()
 		{
-			HttpClient client = new HttpClient
+			return new HttpClient
 			{
 				BaseAddress = new Uri( Program.AppSettings.ApiUrl ),
 				DefaultRequestHeaders = { { "API-KEY", Program.AppSettings.ApiKey } }
 			};
-			return client;
 		}
 	}
 }
