@@ -231,7 +231,7 @@ namespace Garsania.Ui {
             this.Padding = new System.Windows.Forms.Padding(10);
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Display Settings";
-            this.Load += new System.EventHandler(this.ExportSettingsForm_Load);
+            this.Load += new System.EventHandler(this.DisplaySettingsForm_Load);
             this.TableLayout.ResumeLayout(false);
             this.TableLayout.PerformLayout();
             this.ResumeLayout(false);

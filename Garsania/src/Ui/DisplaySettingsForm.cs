@@ -16,7 +16,7 @@ namespace Garsania.Ui {
         /// Reading settings before that assignment, such as above InitializeComponent, would
         /// dereference null.
         /// </summary>
-        private void ExportSettingsForm_Load(object sender, EventArgs e) {
+        private void DisplaySettingsForm_Load(object sender, EventArgs e) {
             chkAllResults.Checked = _appSettings.DisplayAllResults;
             chkDisplayResearchSpots.Checked = _appSettings.DisplayResearchSpots;
             chkBiochemicalName.Checked = _appSettings.DisplayBiochemicalNameColumn;
