@@ -27,7 +27,7 @@ namespace Garsania.Ui
 
         private IContainer components;
         private TableLayoutPanel TableLayout;
-        private Label lblLicenseKeyLabel;
+        private Label lblIntro;
         private Label lblAgeLabel;
         private Button btnSave;
         private Label lblEnvironmentLabel;
@@ -465,7 +465,7 @@ namespace Garsania.Ui
             lblEnvironmentLabel = new Label();
             lblGenderLabel = new Label();
             lblAgeLabel = new Label();
-            lblLicenseKeyLabel = new Label();
+            lblIntro = new Label();
             btnSave = new Button();
             drpGender = new ComboBox();
             txtAge = new TextBox();
@@ -499,7 +499,7 @@ namespace Garsania.Ui
             TableLayout.Controls.Add(lblEnvironmentLabel, 0, 4);
             TableLayout.Controls.Add(lblGenderLabel, 0, 3);
             TableLayout.Controls.Add(lblAgeLabel, 0, 2);
-            TableLayout.Controls.Add(lblLicenseKeyLabel, 0, 0);
+            TableLayout.Controls.Add(lblIntro, 0, 0);
             TableLayout.Controls.Add(btnSave, 1, 16);
             TableLayout.Controls.Add(drpGender, 1, 3);
             TableLayout.Controls.Add(txtAge, 1, 2);
@@ -763,18 +763,18 @@ namespace Garsania.Ui
             lblAgeLabel.Text = "Age:";
             lblAgeLabel.TextAlign = ContentAlignment.TopRight;
 
-            // lblLicenseKeyLabel
-            TableLayout.SetColumnSpan(lblLicenseKeyLabel, 2);
-            lblLicenseKeyLabel.Dock = DockStyle.Fill;
-            lblLicenseKeyLabel.Font = new Font("Microsoft Sans Serif", 8.1F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            lblLicenseKeyLabel.ImeMode = ImeMode.NoControl;
-            lblLicenseKeyLabel.Location = new Point(5, 5);
-            lblLicenseKeyLabel.Margin = new Padding(5);
-            lblLicenseKeyLabel.Name = "lblLicenseKeyLabel";
-            lblLicenseKeyLabel.Size = new Size(527, 50);
-            lblLicenseKeyLabel.TabIndex = 4;
-            lblLicenseKeyLabel.Text = "Do you want to fetch an interpretation? This requires an internet connection.";
-            lblLicenseKeyLabel.TextAlign = ContentAlignment.MiddleCenter;
+            // lblIntro
+            TableLayout.SetColumnSpan(lblIntro, 2);
+            lblIntro.Dock = DockStyle.Fill;
+            lblIntro.Font = new Font("Microsoft Sans Serif", 8.1F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            lblIntro.ImeMode = ImeMode.NoControl;
+            lblIntro.Location = new Point(5, 5);
+            lblIntro.Margin = new Padding(5);
+            lblIntro.Name = "lblIntro";
+            lblIntro.Size = new Size(527, 50);
+            lblIntro.TabIndex = 4;
+            lblIntro.Text = "Do you want to fetch an interpretation? This requires an internet connection.";
+            lblIntro.TextAlign = ContentAlignment.MiddleCenter;
 
             // btnSave
             btnSave.Dock = DockStyle.Bottom;
