@@ -199,19 +199,19 @@ namespace Garsania.Ui
             _measurement.AllergeniusGender = gender;
             _measurement.AllergeniusEnvironment = environment;
 
-            var allSymptons = new List<AllergeniusSymptom>();
-            ReadSymptom(drpAsthma, AllergeniusSymptomName.Asthma, allSymptons);
-            ReadSymptom(drpRhinitis, AllergeniusSymptomName.Rhinitis, allSymptons);
-            ReadSymptom(drpConjunctivitis, AllergeniusSymptomName.Conjunctivitis, allSymptons);
-            ReadSymptom(drpUrticaria, AllergeniusSymptomName.Urticaria, allSymptons);
-            ReadSymptom(drpAngioedema, AllergeniusSymptomName.Angioedema, allSymptons);
-            ReadSymptom(drpOralAllergySyndrome, AllergeniusSymptomName.OralAllergySyndrome, allSymptons);
-            ReadSymptom(drpEczema, AllergeniusSymptomName.Eczema, allSymptons);
-            ReadSymptom(drpAnaphylaxis, AllergeniusSymptomName.Anaphylaxis, allSymptons);
-            ReadSymptom(drpGastroentericSymptoms, AllergeniusSymptomName.GastroentericSymptoms, allSymptons);
+            var allSymptoms = new List<AllergeniusSymptom>();
+            ReadSymptom(drpAsthma, AllergeniusSymptomName.Asthma, allSymptoms);
+            ReadSymptom(drpRhinitis, AllergeniusSymptomName.Rhinitis, allSymptoms);
+            ReadSymptom(drpConjunctivitis, AllergeniusSymptomName.Conjunctivitis, allSymptoms);
+            ReadSymptom(drpUrticaria, AllergeniusSymptomName.Urticaria, allSymptoms);
+            ReadSymptom(drpAngioedema, AllergeniusSymptomName.Angioedema, allSymptoms);
+            ReadSymptom(drpOralAllergySyndrome, AllergeniusSymptomName.OralAllergySyndrome, allSymptoms);
+            ReadSymptom(drpEczema, AllergeniusSymptomName.Eczema, allSymptoms);
+            ReadSymptom(drpAnaphylaxis, AllergeniusSymptomName.Anaphylaxis, allSymptoms);
+            ReadSymptom(drpGastroentericSymptoms, AllergeniusSymptomName.GastroentericSymptoms, allSymptoms);
 
             _measurement.Symptoms = null;
-            _measurement.AllergeniusSymptoms = allSymptons;
+            _measurement.AllergeniusSymptoms = allSymptoms;
 
             // Disabling the form stops a second click while the request is awaited. Refresh
             // repaints it before the await hands control back.
