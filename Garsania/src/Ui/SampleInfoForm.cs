@@ -204,7 +204,7 @@ namespace Garsania.Ui
 		{
 			// Enter in the single-line boxes wired to this handler saves like the button. The
 			// multiline boxes are not wired, so Enter there adds a line break.
-			if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
+			if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Return)
 				btnSave_Click(btnSave, EventArgs.Empty);
 		}
 
