@@ -1520,8 +1520,7 @@ namespace Garsania.Ui
         /// <param name="e">Event Arguments</param>
         private void pictureBox_Paint(object sender, PaintEventArgs e)
         {
-            var measurementResult = _appManager.Measurement;
-            measurementResult?.DrawArray(pictureBox, e.Graphics, DrawingMode.Normal, Program.AppSettings.DisplayResearchSpots);
+            _appManager.Measurement?.DrawArray(pictureBox, e.Graphics, DrawingMode.Normal, Program.AppSettings.DisplayResearchSpots);
         }
         /// <summary>
         /// Update the image after the palette has changed.
