@@ -24,7 +24,7 @@ namespace Garsania.Analysis.Reports
         /// <summary>
         /// All summary groups except the combined groups that ALEX2 replaces with split ones.
         /// </summary>
-        public static IList<SpotSummaryGroup> SubSummaryGroupsForAlex2()
+        public static IList<SpotSummaryGroup> GetSummaryGroupsForAlex2()
         {
             var all = Enum.GetValues(typeof(SpotSummaryGroup)).Cast<SpotSummaryGroup>();
             return all.Where(x =>

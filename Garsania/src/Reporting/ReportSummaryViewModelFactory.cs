@@ -50,7 +50,7 @@ namespace Garsania.Reporting
 			var filteredSpots = spots.Where( x => x.ShowResult ).ToList();
 			filteredSpots = filteredSpots.Where( x => !Constants.ResearchSpots.Contains( x.DuplicateFeatureId ) ).ToList();
 
-			var spotsSummaryGroups = forAlex2 ? SpotSummaryGroupMapping.SubSummaryGroupsForAlex2() : SpotSummaryGroupMapping.GetSummaryGroupsForAlex1();
+			var spotsSummaryGroups = forAlex2 ? SpotSummaryGroupMapping.GetSummaryGroupsForAlex2() : SpotSummaryGroupMapping.GetSummaryGroupsForAlex1();
 
 			foreach( var type in spotsSummaryGroups ) {
 				var measurements = filteredSpots
