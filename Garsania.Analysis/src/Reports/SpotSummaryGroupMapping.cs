@@ -96,11 +96,11 @@ namespace Garsania.Analysis.Reports
                 case SpotSummaryGroup.Parasite:
                     return (tissueDetail ?? "").Equals("Parasit", StringComparison.OrdinalIgnoreCase);
                 case SpotSummaryGroup.AntBeeWasp:
-                    // Matches the fixed number 17, not the enum value of this group.
-                    return (info ?? "").Split(';').Where(y => int.TryParse(y, out _)).Select(int.Parse).Contains(17);
+                    // Matches the value of BeeWasp, not the enum value of this group.
+                    return (info ?? "").Split(';').Where(y => int.TryParse(y, out _)).Select(int.Parse).Contains((int)SpotSummaryGroup.BeeWasp);
                 case SpotSummaryGroup.Vegetables:
-                    // Matches the fixed number 8, not the enum value of this group.
-                    return (info ?? "").Split(';').Where(y => int.TryParse(y, out _)).Select(int.Parse).Contains(8);
+                    // Matches the value of VegetablesMushrooms, not the enum value of this group.
+                    return (info ?? "").Split(';').Where(y => int.TryParse(y, out _)).Select(int.Parse).Contains((int)SpotSummaryGroup.VegetablesMushrooms);
                 case SpotSummaryGroup.Ficus:
                     return (tissueDetail ?? "").Equals("Ficus", StringComparison.InvariantCultureIgnoreCase);
                 // Groups not listed never match.
