@@ -71,8 +71,8 @@ namespace Garsania.Analysis.Analysis
 
             foreach (AnalysisResultSpot featureDefinition in measurement.Spots)
             {
-                // Spots whose type is nonzero weigh 5 times as much.
-                int weight = (int)featureDefinition.GetSpotType() == 0 ? 1 : 5;
+                // Spots of any type other than Normal weigh 5 times as much.
+                int weight = featureDefinition.GetSpotType() == SpotTypes.Normal ? 1 : 5;
                 // The padding of one spot width keeps the marked span (position ± radius) inside
                 // the array bounds.
                 int spotPositionX = (int)((featureDefinition.X - minX) * measurement.DrawScalingFactor) +
