@@ -67,7 +67,7 @@ namespace Garsania.Analysis.Analysis
             }
 
             int spotRadiusHori = estimatedSpotWidth / 2;
-            int sportRadiusVert = estimatedSpotHeight / 2;
+            int spotRadiusVert = estimatedSpotHeight / 2;
 
             foreach (AnalysisResultSpot featureDefinition in measurement.Spots)
             {
@@ -87,16 +87,16 @@ namespace Garsania.Analysis.Analysis
                     estimatedSpotLinesY[n] += weight;
                 }
 
-                for (int n = spotPositionY - sportRadiusVert;
-                     n < spotPositionY + sportRadiusVert;
+                for (int n = spotPositionY - spotRadiusVert;
+                     n < spotPositionY + spotRadiusVert;
                      n++)
                 {
                     estimatedSpotLinesX[n] += weight;
                 }
             }
 
-            // patterLinesX is the per-column profile and patternLinesY the per-row profile.
-            GetColumnAndLinePatterns(measurement.CroppedPixels, measurement.CroppedPixelsWidth, measurement.CroppedPixelsHeight, 1, out int[] patterLinesX, out int[] patternLinesY);
+            // patternLinesX is the per-column profile and patternLinesY the per-row profile.
+            GetColumnAndLinePatterns(measurement.CroppedPixels, measurement.CroppedPixelsWidth, measurement.CroppedPixelsHeight, 1, out int[] patternLinesX, out int[] patternLinesY);
 
             Rectangle gridOffset = new Rectangle();
             float foreground = 1;
@@ -107,7 +107,7 @@ namespace Garsania.Analysis.Analysis
             // Only offsets where the template fits entirely are tried. If the template is at least
             // as long as the image, no offset is tried and bin 0 is used.
             for (int n = 0;
-                 n < patterLinesX.Length - estimatedSpotLinesY.Length;
+                 n < patternLinesX.Length - estimatedSpotLinesY.Length;
                  n++)
             {
                 for (int m = 0; m < estimatedSpotLinesY.Length; m++)
@@ -115,11 +115,11 @@ namespace Garsania.Analysis.Analysis
                     if (estimatedSpotLinesY[m] == 0)
                     {
                         // Both sums start at 1, so the ratio never divides by zero.
-                        background += patterLinesX[n + m];
+                        background += patternLinesX[n + m];
                     }
                     else
                     {
-                        foreground += patterLinesX[n + m];
+                        foreground += patternLinesX[n + m];
                     }
                 }
 
