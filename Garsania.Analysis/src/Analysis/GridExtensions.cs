@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace Garsania.Analysis.Analysis
@@ -205,12 +204,12 @@ namespace Garsania.Analysis.Analysis
 
             for (int n = 0; n < columnPattern.Length; n++)
             {
-                columnPattern[n] = Convert.ToInt32(columnPattern[n] / columnPattern.Length);
+                columnPattern[n] = columnPattern[n] / columnPattern.Length;
             }
 
             for (int n = 0; n < linePattern.Length; n++)
             {
-                linePattern[n] = Convert.ToInt32(linePattern[n] / linePattern.Length);
+                linePattern[n] = linePattern[n] / linePattern.Length;
             }
         }
     }
