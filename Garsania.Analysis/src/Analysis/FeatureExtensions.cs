@@ -22,7 +22,7 @@ namespace Garsania.Analysis.Analysis
             const int spotOffset = alignSize / 2;
 
             // Create a mask for the overlap.
-            SpotMask quantMask = new SpotMask().Fill(alignSize, sampleSize);
+            SpotMask spotMask = new SpotMask().Fill(alignSize, sampleSize);
 
             // Spots flagged Good or Bad keep their position.
             foreach (AnalysisResultSpot spot in measurement.Spots)
@@ -61,7 +61,7 @@ namespace Garsania.Analysis.Analysis
                                 {
                                     // Each pixel is weighted by IsInside, so only mask positions
                                     // contribute to the window sum.
-                                    pixel = quantMask.IsInside(iSampleX, iSampleY) *
+                                    pixel = spotMask.IsInside(iSampleX, iSampleY) *
                                             measurement.GetPixel(iScanX + iSampleX, iScanY + iSampleY);
                                     intensityVariable += pixel;
                                 }
