@@ -115,8 +115,8 @@ namespace Garsania.Analysis
 
             // Lower-casing only, no trimming: a name with leading or trailing spaces matches none
             // of the exact cases and falls through to the suffix and prefix checks.
-            var trimmedFeatureName = spot.ToLower();
-            switch (trimmedFeatureName)
+            var lowerCaseFeatureName = spot.ToLower();
+            switch (lowerCaseFeatureName)
             {
                 case "ige std 1":
                     return SpotTypes.IgeStd1;
@@ -146,15 +146,15 @@ namespace Garsania.Analysis
 
             // Exact names are checked first, so a known name never falls into the research or
             // water rules.
-            if (trimmedFeatureName.EndsWith("_ruo"))
+            if (lowerCaseFeatureName.EndsWith("_ruo"))
             {
                 return SpotTypes.ResearchUseOnly;
             }
 
             // Accepts "qd" followed by up to two more characters, e.g. "qd1" or "qd12"; "qd123" is
             // longer than four and stays normal.
-            if (trimmedFeatureName.StartsWith("qd") &&
-                trimmedFeatureName.Length <= 4)
+            if (lowerCaseFeatureName.StartsWith("qd") &&
+                lowerCaseFeatureName.Length <= 4)
             {
                 return SpotTypes.Qd;
             }
