@@ -28,15 +28,15 @@ namespace Garsania.Analysis.Analysis
 			int tmp = (dimension - diameter) / 2;
 			var rect = new Rectangle(tmp, tmp, diameter, diameter);
 			g.FillEllipse(white, rect);
-			var _lockBitmap = new LockBitmap(mask);
-			_lockBitmap.LockBits();
+			var lockBitmap = new LockBitmap(mask);
+			lockBitmap.LockBits();
 			for (int i = 0; i < dimension; i++)
 			{
 				for (int j = 0; j < dimension; j++)
 				{
 					// White divides to 1 and black to 0; anti-aliased edge bytes below 255 also
 					// give 0 and so become outside.
-					_binarymask[i, j] = _lockBitmap.GetPixel8BitGray(i, j) / 255;
+					_binarymask[i, j] = lockBitmap.GetPixel8BitGray(i, j) / 255;
 					if (_binarymask[i, j] == 0)
 					{
 						_binarymask[i, j] = -1;
@@ -44,7 +44,7 @@ namespace Garsania.Analysis.Analysis
 				}
 			}
 
-			_lockBitmap.UnlockBits();
+			lockBitmap.UnlockBits();
 			g.Dispose();
 			mask.Dispose();
 			white.Dispose();
