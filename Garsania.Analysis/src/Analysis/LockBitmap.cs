@@ -83,15 +83,12 @@ namespace Garsania.Analysis.Analysis
 			{
 				// Only the first byte, blue in GDI+ 24 bpp order, is read; this matches gray only
 				// when all channels are equal, as with pure black and white masks.
-				byte b = Pixels[i];
-
-				return b;
+				return Pixels[i];
 			}
 
 			if (Depth == 8) // For 8 bbp get color value (Red, Green and Blue values are the same)
 			{
-				byte b = Pixels[i];
-				return b;
+				return Pixels[i];
 			}
 
 			// Any other depth returns the R of Color.Empty, which is 0.
