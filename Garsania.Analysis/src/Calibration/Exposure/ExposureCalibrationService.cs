@@ -81,8 +81,7 @@ namespace Garsania.Analysis.Calibration.Exposure
 				// GetAwaiter().GetResult() blocks this thread until the analysis finishes, and any
 				// exception from it propagates unwrapped.
 				var analysisResult = _analysis.RunAnalysis(kvp.Value, width, height, barcode).GetAwaiter().GetResult();
-				ExposureValues exposureValues = new ExposureValues(kvp.Key, analysisResult.Spots);
-				results.Add(exposureValues);
+				results.Add(new ExposureValues(kvp.Key, analysisResult.Spots));
 			}
 
 			return results;
