@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace Garsania.Analysis.Analysis
@@ -67,12 +66,12 @@ namespace Garsania.Analysis.Analysis
             }
 
             int spotRadiusHori = estimatedSpotWidth / 2;
-            int sportRadiusVert = estimatedSpotHeight / 2;
+            int spotRadiusVert = estimatedSpotHeight / 2;
 
             foreach (AnalysisResultSpot featureDefinition in measurement.Spots)
             {
-                // Spots whose type is nonzero weigh 5 times as much.
-                int weight = (int)featureDefinition.GetSpotType() == 0 ? 1 : 5;
+                // Spots of any type other than Normal weigh 5 times as much.
+                int weight = featureDefinition.GetSpotType() == SpotTypes.Normal ? 1 : 5;
                 // The padding of one spot width keeps the marked span (position ± radius) inside
                 // the array bounds.
                 int spotPositionX = (int)((featureDefinition.X - minX) * measurement.DrawScalingFactor) +
@@ -87,16 +86,16 @@ namespace Garsania.Analysis.Analysis
                     estimatedSpotLinesY[n] += weight;
                 }
 
-                for (int n = spotPositionY - sportRadiusVert;
-                     n < spotPositionY + sportRadiusVert;
+                for (int n = spotPositionY - spotRadiusVert;
+                     n < spotPositionY + spotRadiusVert;
                      n++)
                 {
                     estimatedSpotLinesX[n] += weight;
                 }
             }
 
-            // patterLinesX is the per-column profile and patternLinesY the per-row profile.
-            GetColumnAndLinePatterns(measurement.CroppedPixels, measurement.CroppedPixelsWidth, measurement.CroppedPixelsHeight, 1, out int[] patterLinesX, out int[] patternLinesY);
+            // patternLinesX is the per-column profile and patternLinesY the per-row profile.
+            GetColumnAndLinePatterns(measurement.CroppedPixels, measurement.CroppedPixelsWidth, measurement.CroppedPixelsHeight, 1, out int[] patternLinesX, out int[] patternLinesY);
 
             Rectangle gridOffset = new Rectangle();
             float foreground = 1;
@@ -107,7 +106,7 @@ namespace Garsania.Analysis.Analysis
             // Only offsets where the template fits entirely are tried. If the template is at least
             // as long as the image, no offset is tried and bin 0 is used.
             for (int n = 0;
-                 n < patterLinesX.Length - estimatedSpotLinesY.Length;
+                 n < patternLinesX.Length - estimatedSpotLinesY.Length;
                  n++)
             {
                 for (int m = 0; m < estimatedSpotLinesY.Length; m++)
@@ -115,11 +114,11 @@ namespace Garsania.Analysis.Analysis
                     if (estimatedSpotLinesY[m] == 0)
                     {
                         // Both sums start at 1, so the ratio never divides by zero.
-                        background += patterLinesX[n + m];
+                        background += patternLinesX[n + m];
                     }
                     else
                     {
-                        foreground += patterLinesX[n + m];
+                        foreground += patternLinesX[n + m];
                     }
                 }
 
@@ -205,12 +204,12 @@ namespace Garsania.Analysis.Analysis
 
             for (int n = 0; n < columnPattern.Length; n++)
             {
-                columnPattern[n] = Convert.ToInt32(columnPattern[n] / columnPattern.Length);
+                columnPattern[n] = columnPattern[n] / columnPattern.Length;
             }
 
             for (int n = 0; n < linePattern.Length; n++)
             {
-                linePattern[n] = Convert.ToInt32(linePattern[n] / linePattern.Length);
+                linePattern[n] = linePattern[n] / linePattern.Length;
             }
         }
     }
