@@ -62,9 +62,9 @@ namespace Garsania.Reporting
             {
                 // The key reported is the last one requested from the Razor provider, so for other
                 // engines it may name an unrelated template.
-                _logger.Error($"Error while rendering template '{Razor.PrireLinazorTemplateProvider.LastFetchedTemplateKey}': "+ex.Message);
+                _logger.Error($"Error while rendering template '{Razor.RazorLightTemplateProvider.LastFetchedTemplateKey}': "+ex.Message);
 
-                return $"<p style='font-family:sans-serif;'>Error while rendering template <code>{Razor.PrireLinazorTemplateProvider.LastFetchedTemplateKey}</code></p><pre>" + ex.Message + "</pre>";
+                return $"<p style='font-family:sans-serif;'>Error while rendering template <code>{Razor.RazorLightTemplateProvider.LastFetchedTemplateKey}</code></p><pre>" + ex.Message + "</pre>";
             }
         }
 

@@ -31,7 +31,7 @@ namespace Garsania.Reporting.Razor
         {
             var engine = new RazorLightEngineBuilder()
                 .SetOperatingAssembly(GetType().Assembly)
-                .UseProject(new PrireLinazorTemplateProvider(_settings, template.Directory))
+                .UseProject(new RazorLightTemplateProvider(_settings, template.Directory))
                 .UseMemoryCachingProvider()
                 .Build();
             // The key is "folder/name", the form the provider expects.

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace Garsania.Reporting.Razor
 {
-    public class PrireLinazorTemplateProvider : RazorLightProject
+    public class RazorLightTemplateProvider : RazorLightProject
     {
         /// <summary>
         /// Stores the last template that was fetched
@@ -24,7 +24,7 @@ namespace Garsania.Reporting.Razor
         /// <summary>
         /// Initializes a new instance which retrieves Razor templates from the template directory and the shared template directories.
         /// </summary>
-        public PrireLinazorTemplateProvider(IAppSettings settings, string templateDirectory)
+        public RazorLightTemplateProvider(IAppSettings settings, string templateDirectory)
         {
             _settings = settings;
             _templateDirectory = templateDirectory;
