@@ -279,7 +279,7 @@ namespace Garsania
         /// Unapproving clears the approval and recomputes QC from the stored data so that automatic
         /// QC flags apply again.
         /// </summary>
-        public void UnpproveMeasurement()
+        public void UnapproveMeasurement()
         {
             Measurement.Approved = false;
             Measurement.QCResult = "NA";

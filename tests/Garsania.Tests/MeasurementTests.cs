@@ -101,7 +101,7 @@ namespace Garsania.Tests
             manager.Measurement.QCResult = "Approved";
             new IndexStorageService(Program.AppSettings).SynchronizeAndSaveIndex(manager.Index, manager.Measurement);
 
-            manager.UnpproveMeasurement();
+            manager.UnapproveMeasurement();
 
             var saved = Storage.LoadById(manager.Measurement.UID);
             Assert.False(saved.Approved);

@@ -838,7 +838,7 @@ namespace Garsania.Ui
                 if (_appManager.Measurement != null && _appManager.Measurement.Approved)
                 {
                     _logger.Info($"Un-approving measurement {_appManager.Measurement.UID} ...");
-                    _appManager.UnpproveMeasurement();
+                    _appManager.UnapproveMeasurement();
                     UpdateImage();
                     UpdateOverviewGrids();
                     UpdateReport();
