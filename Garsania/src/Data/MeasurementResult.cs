@@ -160,7 +160,7 @@ namespace Garsania.Data
         /// background statistics and saves. Mapping back must run after ReQuantify, otherwise the
         /// saved values are stale.
         /// </summary>
-        public void AnalyizeWithoutGridFinding(IAppSettings appSettings, ILogger<AnalyzeService> logger)
+        public void AnalyzeWithoutGridFinding(IAppSettings appSettings, ILogger<AnalyzeService> logger)
         {
             var qcService = new QcServiceFactory(
                 new Logger<IQcService>(),

@@ -249,7 +249,7 @@ namespace Garsania.Extensions
                 }
 
                 Logger.Warn("F5 pressed. Reprocessing ...");
-                measurement.AnalyizeWithoutGridFinding(Program.AppSettings, new Logger<AnalyzeService>());
+                measurement.AnalyzeWithoutGridFinding(Program.AppSettings, new Logger<AnalyzeService>());
                 pictureBox.Image = measurement.Bitmap;
                 return true;
             }
