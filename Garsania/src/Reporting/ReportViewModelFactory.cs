@@ -159,7 +159,7 @@ namespace Garsania.Reporting
                 KualValue = kualRaw,
                 KualIsRounded = displayRoundedWarning,
                 Intensity = ReportIntensity.Calculate(kualRaw).ToString(CultureInfo.InvariantCulture),
-                DisplayWarning = m.Flag == 5,
+                DisplayWarning = m.Flag == (int)FeatureFlag.Warning,
                 IsPositive = m.CalibratedValue >= 0.30,
                 IsNegative = m.CalibratedValue < 0.30,
                 IsVisibleByFilter = !includeOnlyPositiveMeasurements || m.CalibratedValue >= 0.30,
