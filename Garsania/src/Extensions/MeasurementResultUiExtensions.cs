@@ -320,14 +320,14 @@ namespace Garsania.Extensions
             {
                 // Plus and minus change the diameter of selected features by 25; nothing stops
                 // sizes from going negative.
-                measurement.ResizeFeatures(+25);
+                measurement.ResizeFeatures(+MeasurementResult.SizeChange);
                 pictureBox.Refresh();
                 return true;
             }
 
             if (e.KeyCode == Keys.Subtract)
             {
-                measurement.ResizeFeatures(-25);
+                measurement.ResizeFeatures(-MeasurementResult.SizeChange);
                 pictureBox.Refresh();
                 return true;
             }
