@@ -27,13 +27,13 @@ namespace Garsania
             {
                 reportProgressCallback(10);
 
-                var qcService = new QcServiceFactory(
+                var qcServiceFactory = new QcServiceFactory(
                     new Logger<IQcService>(),
                     new BackgroundStatisticsService(new Logger<BackgroundStatisticsService>())
                 );
 
                 var analysisService = new AnalysisService(new Logger<AnalysisService>(),
-                    new GarsaniaDefinitionsProvider(appSettings), qcService);
+                    new GarsaniaDefinitionsProvider(appSettings), qcServiceFactory);
                 var cameraManager = Program.GetCameraManager(false);
                 if (cameraManager.IsCameraAvailable() == CameraAvailableResult.Available)
                 {

@@ -26,13 +26,13 @@ namespace Garsania.Calibration
             _appSettings = appSettings;
             _logger = LogManager.GetLogger("ExposureCalibrationServiceWrapper");
 
-            var qcService = new QcServiceFactory(
+            var qcServiceFactory = new QcServiceFactory(
                 new Logger<IQcService>(),
                 new BackgroundStatisticsService(new Logger<BackgroundStatisticsService>()));
             var garsaniaAnalysisService = new AnalysisService(
                 new Logger<AnalysisService>(),
                 new GarsaniaDefinitionsProvider(appSettings),
-                qcService
+                qcServiceFactory
             );
 
             _exposureCalibration = new ExposureCalibrationService(

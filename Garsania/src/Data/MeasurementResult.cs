@@ -162,13 +162,13 @@ namespace Garsania.Data
         /// </summary>
         public void AnalyzeWithoutGridFinding(IAppSettings appSettings, ILogger<AnalyzeService> logger)
         {
-            var qcService = new QcServiceFactory(
+            var qcServiceFactory = new QcServiceFactory(
                 new Logger<IQcService>(),
                 new BackgroundStatisticsService(new Logger<BackgroundStatisticsService>()));
             var garsaniaAnalysisService = new AnalysisService(
                 new Logger<AnalysisService>(),
                 new GarsaniaDefinitionsProvider(appSettings),
-                qcService
+                qcServiceFactory
             );
             this.AnalysisResult = new AnalysisResultMapper().Map(this);
 
