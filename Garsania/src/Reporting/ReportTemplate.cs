@@ -31,9 +31,9 @@ namespace Garsania.Reporting
             var specificLanguageFilePath = Path.Combine(Directory, $"_footer_{Language}{ext}");
             if (File.Exists(specificLanguageFilePath))
                 return specificLanguageFilePath;
-            var language1 = Path.Combine(Directory, "_footer" + ext);
-            if (File.Exists(language1))
-                return language1;
+            var languageFilePath = Path.Combine(Directory, "_footer" + ext);
+            if (File.Exists(languageFilePath))
+                return languageFilePath;
             var myreportsSpecificLanguage = Path.Combine(appSettings.ReportTemplatesCustomDirectoryPath, "_shared", $"_footer_{Language}{ext}");
             if (File.Exists(myreportsSpecificLanguage))
                 return myreportsSpecificLanguage;

@@ -89,10 +89,10 @@ namespace Garsania.Reporting.StringTemplate
                 }
             }
 
-            var template2 = new Template(group, File.ReadAllText(filePath));
+            var mainTemplate = new Template(group, File.ReadAllText(filePath));
             // Templates reach the view model as Model.
-            template2.Add("Model", model);
-            return await Task.FromResult(template2.Render());
+            mainTemplate.Add("Model", model);
+            return await Task.FromResult(mainTemplate.Render());
         }
     }
 }
