@@ -39,8 +39,8 @@ namespace Garsania
             PerformanceTracer.Trace("Checking for running processes ...");
             // The running copy is counted too, so a count of two or more means another instance
             // exists.
-            var isMultipleInstancesForbidden = System.Diagnostics.Process.GetProcessesByName("garsania").Length >= 2;
-            if (isMultipleInstancesForbidden)
+            var isAnotherInstanceRunning = System.Diagnostics.Process.GetProcessesByName("garsania").Length >= 2;
+            if (isAnotherInstanceRunning)
             {
                 // Prevent multiple instances when not allowed explicitly
                 if (args.All(x => !x.Equals("--allow-multiple-instances", StringComparison.OrdinalIgnoreCase)))
