@@ -29,10 +29,9 @@ namespace Garsania
         /// </summary>
         public PerformanceTracer()
         {
-            var entry = new Entry("Starting performance tracer ...");
             _entries = new List<Entry>
             {
-                entry
+                new Entry("Starting performance tracer ...")
             };
         }
 

@@ -87,8 +87,7 @@ namespace Garsania.Calibration
             }
 
             // Blocks on the async render because callers of this method are synchronous.
-            var result = engine.CompileRenderAsync("index", model).GetAwaiter().GetResult();
-            return result;
+            return engine.CompileRenderAsync("index", model).GetAwaiter().GetResult();
         }
     }
 

@@ -29,8 +29,7 @@ namespace Garsania.Export
 
         public int ExportPdf(IEnumerable<int> measurementIds)
         {
-            string directory = _settings.ExportDirectoryPath;
-            return ExportPdf(measurementIds, directory);
+            return ExportPdf(measurementIds, _settings.ExportDirectoryPath);
         }
 
         /// <summary>

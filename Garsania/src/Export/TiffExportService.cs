@@ -55,8 +55,7 @@ namespace Garsania.Export
         /// </summary>
         public int ExportTiff(IEnumerable<int> measurementIds)
         {
-            string directory = _settings.ExportDirectoryPath;
-            return ExportTiff(measurementIds, directory);
+            return ExportTiff(measurementIds, _settings.ExportDirectoryPath);
         }
 
         /// <summary>

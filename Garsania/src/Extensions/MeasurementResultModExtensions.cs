@@ -33,8 +33,7 @@ namespace Garsania.Extensions
                 measurement.MODPanelsSelection += modPanel + ".mod";
 
                 // Throws if a panel name has no loaded definition.
-                var iFeatures = modDefinitions[modPanel];
-                featureNames.AddRange(iFeatures);
+                featureNames.AddRange(modDefinitions[modPanel]);
             }
 
             foreach (var row in measurement.AnalysisDataSet.AnalyticData.ToList())

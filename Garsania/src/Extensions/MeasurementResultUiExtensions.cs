@@ -59,11 +59,10 @@ namespace Garsania.Extensions
             {
                 foreach (var dataRow in measurement.AnalysisDataSet.AnalyticData.Where(x => x.Selected))
                 {
-                    var selectedSpot = dataRow;
                     // The mapping is rebuilt for each selected row so each move sees the result of
                     // the previous one written back.
                     var spotAnalysis = new AnalysisResultMapper().Map(measurement);
-                    var spot = spotAnalysis.Spots.FirstOrDefault(x => x.FeatureName == selectedSpot.FeatureName);
+                    var spot = spotAnalysis.Spots.FirstOrDefault(x => x.FeatureName == dataRow.FeatureName);
                     if (spot != null)
                     {
                         spotAnalysis.MoveSpot(spot, dx, dy);

@@ -26,14 +26,12 @@ namespace Garsania.Storage
 
         public MeasurementResult LoadById(int measurementId)
         {
-            var measurementPath = GetFilePath(measurementId);
-            return LoadByFilePath(measurementPath);
+            return LoadByFilePath(GetFilePath(measurementId));
         }
 
         public void DeleteById(int measurementId)
         {
-            var measurementPath = GetFilePath(measurementId);
-            DeleteByFilePath(measurementPath);
+            DeleteByFilePath(GetFilePath(measurementId));
         }
 
         public MeasurementResult LoadByFilePath(string filePath)

@@ -32,8 +32,7 @@ namespace Garsania.Storage
             {
                 using (var stream = File.OpenRead(filePath))
                 {
-                    var read = ReadFromStream(stream);
-                    return read;
+                    return ReadFromStream(stream);
                 }
             }
             catch (System.Exception ex)
