@@ -160,15 +160,15 @@ namespace Garsania.Data
         /// background statistics and saves. Mapping back must run after ReQuantify, otherwise the
         /// saved values are stale.
         /// </summary>
-        public void AnalyizeWithoutGridFinding(IAppSettings appSettings, ILogger<AnalyzeService> logger)
+        public void AnalyzeWithoutGridFinding(IAppSettings appSettings, ILogger<AnalyzeService> logger)
         {
-            var qcService = new QcServiceFactory(
+            var qcServiceFactory = new QcServiceFactory(
                 new Logger<IQcService>(),
                 new BackgroundStatisticsService(new Logger<BackgroundStatisticsService>()));
             var garsaniaAnalysisService = new AnalysisService(
                 new Logger<AnalysisService>(),
                 new GarsaniaDefinitionsProvider(appSettings),
-                qcService
+                qcServiceFactory
             );
             this.AnalysisResult = new AnalysisResultMapper().Map(this);
 

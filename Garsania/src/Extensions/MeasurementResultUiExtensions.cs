@@ -59,11 +59,10 @@ namespace Garsania.Extensions
             {
                 foreach (var dataRow in measurement.AnalysisDataSet.AnalyticData.Where(x => x.Selected))
                 {
-                    var selectedSpot = dataRow;
                     // The mapping is rebuilt for each selected row so each move sees the result of
                     // the previous one written back.
                     var spotAnalysis = new AnalysisResultMapper().Map(measurement);
-                    var spot = spotAnalysis.Spots.FirstOrDefault(x => x.FeatureName == selectedSpot.FeatureName);
+                    var spot = spotAnalysis.Spots.FirstOrDefault(x => x.FeatureName == dataRow.FeatureName);
                     if (spot != null)
                     {
                         spotAnalysis.MoveSpot(spot, dx, dy);
@@ -249,7 +248,7 @@ namespace Garsania.Extensions
                 }
 
                 Logger.Warn("F5 pressed. Reprocessing ...");
-                measurement.AnalyizeWithoutGridFinding(Program.AppSettings, new Logger<AnalyzeService>());
+                measurement.AnalyzeWithoutGridFinding(Program.AppSettings, new Logger<AnalyzeService>());
                 pictureBox.Image = measurement.Bitmap;
                 return true;
             }
@@ -320,14 +319,14 @@ namespace Garsania.Extensions
             {
                 // Plus and minus change the diameter of selected features by 25; nothing stops
                 // sizes from going negative.
-                measurement.ResizeFeatures(+25);
+                measurement.ResizeFeatures(+MeasurementResult.SizeChange);
                 pictureBox.Refresh();
                 return true;
             }
 
             if (e.KeyCode == Keys.Subtract)
             {
-                measurement.ResizeFeatures(-25);
+                measurement.ResizeFeatures(-MeasurementResult.SizeChange);
                 pictureBox.Refresh();
                 return true;
             }
