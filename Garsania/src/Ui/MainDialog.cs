@@ -380,8 +380,12 @@ namespace Garsania.Ui
                 grdNew.AutoGenerateColumns = false;
                 var bs = grdNew.DataSource as BindingSource ?? new BindingSource();
                 // Under Mono, swapping the list while the current row lies past the new list's end
-                // throws, so the position goes back to the first row first.
-                bs.Position = 0;
+                // throws, so only then the position goes back to the first row first; otherwise
+                // the current row stays selected.
+                if (bs.Position >= newMeasurements.Count)
+                {
+                    bs.Position = 0;
+                }
                 bs.DataSource = new SortableBindingList<MeasurementOverview>(newMeasurements);
                 if (grdNew.SortedColumn != null)
                 {
@@ -419,7 +423,11 @@ namespace Garsania.Ui
                 grdHistoric.AutoGenerateColumns = false;
 
                 var bs = grdHistoric.DataSource as BindingSource ?? new BindingSource();
-                bs.Position = 0;
+                // As above: back to the first row only when the current row lies past the new list's end.
+                if (bs.Position >= historicMeasurements.Count)
+                {
+                    bs.Position = 0;
+                }
                 bs.DataSource = new SortableBindingList<MeasurementOverview>(historicMeasurements);
                 if (grdHistoric.SortedColumn != null)
                 {
